@@ -1,0 +1,60 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Raltato
+{
+    class ctrlToolBar : Panel
+    {
+        public ctrlToolBar()
+        {
+            // Opaque skips the background erase because OnPaint fills the whole client area
+            // itself.
+            this.SetStyle(ControlStyles.Opaque, true);
+            // ResizeRedraw repaints everything on resize, so the top edge lines follow the new
+            // width.
+            this.SetStyle(ControlStyles.ResizeRedraw, true);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            // Disposing e.Graphics here releases the Graphics the paint event owns.
+            using (Graphics g = e.Graphics)
+            {
+                int iBtnSpacingX = this.Width;
+                int iBtnSpacingY = this.Height;
+
+                g.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
+                // A dark line on row 0 and a light line on row 1 draw an etched top edge.
+                g.DrawLine(SystemPens.ControlDark, 0, 0, iBtnSpacingX, 0);
+                g.DrawLine(SystemPens.ControlLightLight, 0, 1, iBtnSpacingX, 1);
+            } //end dispose object
+        } //end OnPaint
+    } //end class ctrlToolBar
+
+    /// <summary>
+    /// A 6 by 53 vertical groove placed between toolbar buttons.
+    /// </summary>
+    class ctrlToolBarSeparator : Panel
+    {
+        public ctrlToolBarSeparator()
+        {
+            this.SetStyle(ControlStyles.Opaque, true);
+            this.SetStyle(ControlStyles.ResizeRedraw, true);
+
+            this.Size = new Size(6, 53);
+            this.Visible = true;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            int iBtnSpacingX = this.Width;
+            int iBtnSpacingY = this.Height;
+
+            e.Graphics.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
+            // Dark and light lines at x 2 and 3 form the groove, inset 3 pixels at the top and 5
+            // at the bottom.
+            e.Graphics.DrawLine(SystemPens.ControlDark, 2, 3, 2, iBtnSpacingY - 5);
+            e.Graphics.DrawLine(SystemPens.ControlLightLight, 3, 3, 3, iBtnSpacingY - 5);
+        } //end OnPaint
+    } //end class ctrlToolBarSeparator
+}
