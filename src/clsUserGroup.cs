@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using ADOX;
 
 namespace Raltato {
     public class clsUserGroup {

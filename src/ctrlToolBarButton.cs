@@ -65,8 +65,9 @@ namespace Raltato
 			set 
 			{
 				// The label is resized to the button's current width, so setting Label before the
-				// button gets its final width leaves the label too narrow.
-				this.lblText.Size = new Size(this.Width-3,13);
+				// button gets its final width leaves the label too narrow. It is at least one line of
+				// its font high, since a line that does not fit is not drawn at all under Mono.
+				this.lblText.Size = new Size(this.Width-3,Math.Max(13,TextRenderer.MeasureText(value,this.lblText.Font).Height));
 				this.lblText.Text = value;
 			}
 		}

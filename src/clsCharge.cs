@@ -1,0 +1,8 @@
+namespace Raltato
+{
+	public class clsCharge
+	{
+		public string Name = "";
+		public bool Included = true;
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Raltato
+{
+	public class fclsViewTimeTotals : System.Windows.Forms.Form
+	{
+
+		public fclsViewTimeTotals()
+		{
+		}
+	}
+}
