@@ -20,6 +20,10 @@ namespace Raltato
 		public string			Notes;
 		public clsBlockBounds	Bounds = new clsBlockBounds();
 		public bool				ContinuesPastStart;
+		/// <summary>
+		/// The block is still being timed: it has no end in the database yet.
+		/// </summary>
+		public bool				Running;
 
 		#endregion
 

@@ -46,8 +46,8 @@ namespace Raltato
 		#region Public Methods
 
 		/// <summary>
-		/// Opens the database that Settings name. A missing local file is created with the schema;
-		/// firstTime runs the schema on an existing database too. A shared server that answers but
+		/// Opens the database that Settings name. A database without the tables, such as a missing
+		/// local file, gets the schema; firstTime runs the schema on an existing database too. A shared server that answers but
 		/// has no Raltato database throws RaltatoDatabaseNotFoundException; any other failure leaves
 		/// the database closed.
 		/// </summary>
@@ -89,7 +89,7 @@ namespace Raltato
 				}
 				m_conn.Open();
 
-				if(firstTime)
+				if(firstTime || SchemaExists() == false)
 				{
 					RunFirstTimeScripts();
 				}
@@ -242,6 +242,22 @@ namespace Raltato
 				cmd.Parameters.Add(dp);
 			}
 			return cmd;
+		}
+
+		/// <summary>
+		/// Whether the database already holds the tables, which a new shared database does not.
+		/// </summary>
+		private bool SchemaExists()
+		{
+			try
+			{
+				QueryDatabase("SELECT revision FROM Revision");
+				return true;
+			}
+			catch(DbException)
+			{
+				return false;
+			}
 		}
 
 		/// <summary>

@@ -679,7 +679,8 @@ namespace Raltato
 					}
 				}
 				b.Start = Convert.ToDateTime(dr["start_time"]);
-				b.End = dr["end_time"] == DBNull.Value ? DateTime.Now : Convert.ToDateTime(dr["end_time"]);
+				b.Running = dr["end_time"] == DBNull.Value;
+				b.End = b.Running ? DateTime.Now : Convert.ToDateTime(dr["end_time"]);
 				b.Notes = dr["notes"].ToString();
 				blocks.Add(b);
 			}

@@ -12,6 +12,16 @@ namespace Raltato {
         }
 
         /// <summary>
+        /// The user groups of the database, by name, each without access.
+        /// </summary>
+        public static System.Collections.ArrayList GetUserGroups() {
+            System.Collections.ArrayList groups = new System.Collections.ArrayList();
+            foreach (System.Data.DataRow dr in clsRaltato.dbRaltato.QueryDatabase("SELECT user_group FROM UserGroups ORDER BY user_group").Rows)
+                groups.Add(new clsUserGroup(dr["user_group"].ToString(), false));
+            return groups;
+        }
+
+        /// <summary>
         /// ToString wird in der CheckListBox verwendet,
         /// welche (warum auch immer) erst ToString aufruft um dem Item Datencontainer anzulegen
         /// und danach erst den Wert der Checkbox aus dem Item liest.
