@@ -7,7 +7,7 @@ set -e
 version=$(ls /usr/lib/postgresql | sort -n | tail -1)
 pg_ctlcluster "$version" main start >/dev/null 2>&1 || true
 password=$(sed -n 's/.*SQL_PASSWORD = "\(.*\)";/\1/p' "$(dirname "$0")/../src/clsDatabase.cs")
-run() { su postgres -c "psql -v ON_ERROR_STOP=1 -tAc \"$1\""; }
+run() { su postgres -c "psql -q -v ON_ERROR_STOP=1 -tAc \"$1\""; }
 [ "$(run "SELECT 1 FROM pg_roles WHERE rolname='RaltatoApp'")" = 1 ] ||
     run "CREATE ROLE \\\"RaltatoApp\\\" LOGIN PASSWORD '$password'"
 [ "$(run "SELECT 1 FROM pg_database WHERE datname='raltato'")" = 1 ] ||
