@@ -42,6 +42,9 @@ namespace Raltato
 		private System.Windows.Forms.Timer m_tmrSecondClick;
 		private bool m_bSecondClick;
 		private bool m_bGlyphClick;
+		private ListViewItem m_lviDrag;
+		private Point m_ptDragStart;
+		private bool m_bDragging;
 		private int m_iSortColumn = -1;
 		private bool m_bSortDescending;
 
@@ -86,15 +89,7 @@ namespace Raltato
 		/// </summary>
 		public void RefreshProjects(ArrayList projects)
 		{
-			ArrayList visible = new ArrayList();
-			foreach(clsProject p in projects)
-			{
-				if(p.Visible)
-				{
-					visible.Add(p);
-				}
-			}
-			Rebuild(visible);
+			Rebuild(projects);
 			if(this.AutoSort)
 			{
 				SortByProject();
@@ -215,7 +210,7 @@ namespace Raltato
 		}
 
 		/// <summary>
-		/// Lists the projects in the given order, keeping the selection.
+		/// Lists the visible ones of the projects in the given order, keeping the selection.
 		/// </summary>
 		private void Rebuild(ArrayList projects)
 		{
@@ -229,7 +224,10 @@ namespace Raltato
 			this.Items.Clear();
 			foreach(clsProject p in projects)
 			{
-				AddRows(p);
+				if(p.Visible)
+				{
+					AddRows(p);
+				}
 			}
 			foreach(ListViewItem lvi in this.Items)
 			{
@@ -407,6 +405,8 @@ namespace Raltato
 
 			base.OnMouseDown(e);
 
+			m_ptDragStart = new Point(e.X, e.Y);
+			m_lviDrag = e.Button == MouseButtons.Left && lvi != null && lvi.Tag is clsProject && m_bGlyphClick == false ? lvi : null;
 			if(m_bGlyphClick)
 			{
 				m_bSecondClick = false;
@@ -418,6 +418,12 @@ namespace Raltato
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
+			if(m_bDragging)
+			{
+				DropProject(e.X, e.Y);
+			}
+			m_bDragging = false;
+			m_lviDrag = null;
 			if(m_bSecondClick)
 			{
 				m_tmrSecondClick.Interval = SystemInformation.DoubleClickTime;
@@ -455,51 +461,46 @@ namespace Raltato
 			}
 		}
 
-		protected override void OnItemDrag(ItemDragEventArgs e)
+		/// <summary>
+		/// A project row that is pressed and moved further than the drag size is being dragged.
+		/// </summary>
+		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			base.OnItemDrag(e);
-			if(this.AllowReorder && clsRaltato.Settings.LockProjectOrder == false && this.InEdit == false &&
-				((ListViewItem)e.Item).Tag is clsProject)
+			base.OnMouseMove(e);
+			if(m_lviDrag != null && e.Button == MouseButtons.Left && m_bDragging == false &&
+				new Rectangle(m_ptDragStart.X - SystemInformation.DragSize.Width / 2, m_ptDragStart.Y - SystemInformation.DragSize.Height / 2,
+					SystemInformation.DragSize.Width, SystemInformation.DragSize.Height).Contains(e.X, e.Y) == false)
 			{
-				DoDragDrop(e.Item, DragDropEffects.Move);
+				m_bDragging = this.AllowReorder && clsRaltato.Settings.LockProjectOrder == false && this.InEdit == false;
+				m_bSecondClick = false;
 			}
-		}
-
-		protected override void OnDragOver(DragEventArgs e)
-		{
-			base.OnDragOver(e);
-			e.Effect = e.Data.GetDataPresent(typeof(ListViewItem)) ? DragDropEffects.Move : DragDropEffects.None;
 		}
 
 		/// <summary>
 		/// Puts the dragged project before the project of the row it is dropped on, or last when it
 		/// is dropped below the rows, and keeps the new order.
 		/// </summary>
-		protected override void OnDragDrop(DragEventArgs e)
+		private void DropProject(int x, int y)
 		{
-			base.OnDragDrop(e);
-			ListViewItem dragged = (ListViewItem)e.Data.GetData(typeof(ListViewItem));
-			if(dragged == null)
-			{
-				return;
-			}
-			Point p = PointToClient(new Point(e.X, e.Y));
-			ListViewItem target = GetItemAt(p.X, p.Y);
-			clsProject moved = (clsProject)dragged.Tag;
+			ListViewItem target = GetItemAt(x, y);
+			clsProject moved = (clsProject)m_lviDrag.Tag;
 			clsProject before = null;
 			if(target != null)
 			{
 				before = target.Tag is clsProject ? (clsProject)target.Tag : ((clsTask)target.Tag).Parent;
 			}
-			if(before == moved)
-			{
-				return;
-			}
 
 			ArrayList projects = ListedProjects();
-			projects.Remove(moved);
-			projects.Insert(before == null ? projects.Count : projects.IndexOf(before), moved);
+			if(before != moved)
+			{
+				projects.Remove(moved);
+				projects.Insert(before == null ? projects.Count : projects.IndexOf(before), moved);
+			}
 			Rebuild(projects);
+			foreach(ListViewItem lvi in this.Items)
+			{
+				lvi.Selected = lvi.Tag == moved;
+			}
 			clsRaltato.StoreProjectOrder(this);
 		}
 

@@ -1322,6 +1322,8 @@ namespace Raltato
 				IdleFired = true;
 				fclsIdle f = new fclsIdle();
 				f.ShowDialog();
+				UpdateToolBar();
+				this.lvwProjects.Invalidate();
 
 				IdleFired = false;
 			}
