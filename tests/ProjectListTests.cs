@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using Raltato;
+using Xunit;
+
+namespace Raltato.Tests
+{
+    /// <summary>
+    /// The main window's project list and the reload from another copy of the program.
+    /// </summary>
+    public class ProjectListTests
+    {
+        private static ctrlProjectListView List()
+        {
+            ctrlProjectListView lvw = new ctrlProjectListView();
+            lvw.Columns.Add("Project", 184);
+            lvw.Columns.Add("Time", 120);
+            lvw.View = View.Details;
+            clsRaltato.Projects = clsRaltato.GetProjects();
+            lvw.RefreshProjects(clsRaltato.Projects);
+            return lvw;
+        }
+
+        private static string Rows(ctrlProjectListView lvw)
+        {
+            ArrayList names = new ArrayList();
+            foreach (ListViewItem lvi in lvw.Items)
+            {
+                names.Add(lvi.Tag is clsProject ? ((clsProject)lvi.Tag).name : "  " + ((clsTask)lvi.Tag).Name);
+            }
+            return string.Join("|", (string[])names.ToArray(typeof(string)));
+        }
+
+        [Fact]
+        public void ExpandedProjectListsGeneralFirstAndOnlyVisibleTasksAndProjects()
+        {
+            TestDatabase.Open();
+            clsProject a = TestDatabase.AddProject("Alpha", "Design", "Build");
+            TestDatabase.AddProject("Beta");
+            clsRaltato.SetProjectVisibility(TestDatabase.AddProject("Gamma"), false);
+            clsRaltato.SetTaskVisibility((clsTask)a.Tasks[1], false);
+
+            ctrlProjectListView lvw = List();
+            Assert.Equal("Alpha|Beta", Rows(lvw));
+            lvw.OpenItem(lvw.Items[0]);
+            Assert.Equal("Alpha|  General|  Design|Beta", Rows(lvw));
+            Assert.True(((clsTask)lvw.Items[1].Tag).General);
+        }
+
+        [Fact]
+        public void SortingByNameAndTimeGoesEachWayInTurnAndTheOrderIsKept()
+        {
+            TestDatabase.Open();
+            TestDatabase.AddProject("Beta");
+            TestDatabase.AddProject("Alpha");
+            TestDatabase.AddProject("Gamma");
+            ctrlProjectListView lvw = List();
+            ((clsProject)lvw.Items[2].Tag).time = TimeSpan.FromMinutes(5);
+
+            lvw.SortByProject();
+            Assert.Equal("Alpha|Beta|Gamma", Rows(lvw));
+            lvw.SortByProject();
+            Assert.Equal("Gamma|Beta|Alpha", Rows(lvw));
+            lvw.SortByTime();
+            Assert.Equal("Gamma", Rows(lvw).Split('|')[0]);
+            lvw.SortByTime();
+            Assert.Equal("Gamma", Rows(lvw).Split('|')[2]);
+
+            lvw.AutoSort = true;
+            lvw.SortByProject();
+            lvw.SortByProject();
+            Assert.Equal("Alpha|Beta|Gamma", Rows(lvw));
+
+            clsRaltato.StoreProjectOrder(lvw);
+            Assert.Equal("Alpha|Beta|Gamma", Rows(List()));
+        }
+
+        [Fact]
+        public void CheckForUpdateSeesAnotherCopysChangeButNotItsOwn()
+        {
+            TestDatabase.Open();
+            clsProject own = TestDatabase.AddProject("Own");
+            Assert.False(clsRaltato.CheckForUpdate());
+
+            // A second copy of the program, with its own connection and its own last revision
+            // read, adds a project to the same database file.
+            System.Reflection.FieldInfo revision = typeof(clsRaltato).GetField("m_iRevision", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object read = revision.GetValue(null);
+            clsDatabase mine = clsRaltato.dbRaltato;
+            clsRaltato.dbRaltato = new clsDatabase();
+            clsRaltato.dbRaltato.Open(false);
+            TestDatabase.AddProject("Theirs");
+            clsRaltato.dbRaltato.Close();
+            clsRaltato.dbRaltato = mine;
+            revision.SetValue(null, read);
+
+            Assert.True(clsRaltato.CheckForUpdate());
+            Assert.False(clsRaltato.CheckForUpdate());
+            Assert.Equal(2, clsRaltato.GetProjects().Count);
+        }
+
+        [Fact]
+        public void ReloadKeepsTimesAndTheRunningProjectAndTask()
+        {
+            TestDatabase.Open();
+            clsProject p = TestDatabase.AddProject("Alpha", "Design");
+            clsRaltato.Projects = clsRaltato.GetProjects();
+            clsProject listed = (clsProject)clsRaltato.Projects[0];
+            listed.time = TimeSpan.FromMinutes(3);
+            clsRaltato.SetActiveProject(listed, (clsTask)listed.Tasks[0]);
+
+            clsRaltato.Projects = clsRaltato.GetProjects();
+            Assert.Same(clsRaltato.Projects[0], clsRaltato.ActiveProject);
+            Assert.Same(((clsProject)clsRaltato.Projects[0]).Tasks[0], clsRaltato.ActiveTask);
+            Assert.Equal(TimeSpan.FromMinutes(3), ((clsProject)clsRaltato.Projects[0]).time);
+        }
+    }
+}
