@@ -68,7 +68,7 @@ namespace Raltato
 
         protected override void OnPrintPage(System.Drawing.Printing.PrintPageEventArgs e)
         {
-            using (Graphics g = e.Graphics)
+            Graphics g = e.Graphics;
             {
                 g.FillRectangle(Brushes.White, e.PageBounds);
                 float xScale, yScale;
