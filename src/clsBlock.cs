@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 
 namespace Raltato
@@ -38,5 +39,38 @@ namespace Raltato
 		{
 			get { return this.Project.ReportColor; }
 		}
+
+		#region Database Methods
+
+		/// <summary>
+		/// Writes the block's project, task, start, end and notes. A running block keeps its empty
+		/// end.
+		/// </summary>
+		public void Save()
+		{
+			ArrayList parameters = new ArrayList();
+			parameters.Add(new clsDatabaseParameter("project_id", this.Project.id));
+			parameters.Add(new clsDatabaseParameter("task_id", this.Task == null ? 0 : this.Task.Id));
+			parameters.Add(new clsDatabaseParameter("start_time", this.Start));
+			parameters.Add(new clsDatabaseParameter("notes", this.Notes));
+			parameters.Add(new clsDatabaseParameter("block_id", this.Id));
+			string end = "";
+			if(this.Running == false)
+			{
+				end = ", end_time=@end_time";
+				parameters.Add(new clsDatabaseParameter("end_time", this.End));
+			}
+			clsRaltato.dbRaltato.ExecuteDatabase(
+				"UPDATE Blocks SET project_id=@project_id, task_id=@task_id, start_time=@start_time, notes=@notes" + end + " WHERE block_id=@block_id",
+				(clsDatabaseParameter[])parameters.ToArray(typeof(clsDatabaseParameter)));
+		}
+
+		public void Delete()
+		{
+			clsRaltato.dbRaltato.ExecuteDatabase("DELETE FROM Blocks WHERE block_id=@block_id",
+				new clsDatabaseParameter("block_id", this.Id));
+		}
+
+		#endregion
 	}
 }

@@ -1,0 +1,206 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Reflection;
+using System.Windows.Forms;
+using Raltato;
+using Xunit;
+
+namespace Raltato.Tests
+{
+    public class HistoryTests
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly DateTime Today = DateTime.Today;
+
+        static object Get(object o, string field) { return o.GetType().GetField(field, Private).GetValue(o); }
+        static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Private).Invoke(o, args); }
+
+        static int AddBlock(clsProject p, clsTask t, DateTime start, object end)
+        {
+            return clsRaltato.dbRaltato.InsertDatabase(
+                "INSERT INTO Blocks (user_id, project_id, task_id, start_time, end_time) VALUES (@u, @p, @t, @s, @e)", "block_id",
+                new clsDatabaseParameter("u", Convert.ToInt32(clsRaltato.User.Id)), new clsDatabaseParameter("p", p.id),
+                new clsDatabaseParameter("t", t == null ? 0 : t.Id), new clsDatabaseParameter("s", start), new clsDatabaseParameter("e", end));
+        }
+
+        static DataTable Row(int id)
+        {
+            return clsRaltato.dbRaltato.QueryDatabase("SELECT * FROM Blocks WHERE block_id=@id", new clsDatabaseParameter("id", id));
+        }
+
+        static ctrlHistoryGrid OpenHistory(int days, out fclsHistory form)
+        {
+            clsRaltato.Settings.HistoryView = days;
+            clsRaltato.Settings.HistoryZoomLevel = 100;
+            form = new fclsHistory();
+            return ((ctrlHistoryPanel)Get(form, "pnlHistory")).Grid;
+        }
+
+        static clsBlock BlockById(ctrlHistoryGrid grid, int id)
+        {
+            foreach (clsBlock b in grid.Blocks) if (b.Id == id) return b;
+            return null;
+        }
+
+        static void Mouse(ctrlHistoryGrid grid, string handler, int x, int y)
+        {
+            Call(grid, handler, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        [Fact]
+        public void CalendarTotalsClipBlocksToTheChosenDays()
+        {
+            TestDatabase.Open();
+            clsRaltato.Settings.TimeFormat = "HH:MM:SS";
+            clsProject p = TestDatabase.AddProject("Alpha", "Design");
+            AddBlock(p, (clsTask)p.Tasks[0], Today.AddHours(-2), Today.AddHours(1.5));
+            AddBlock(p, null, Today.AddHours(9), Today.AddHours(10));
+
+            fclsViewTimeTotals form = new fclsViewTimeTotals();
+            ListView lvw = (ListView)Get(form, "lvwTotals");
+            Assert.Equal("02:30:00", lvw.Items[0].SubItems[1].Text);
+            Assert.Equal("01:30:00", lvw.Items[1].SubItems[1].Text);
+
+            ((ctrlCalendar)Get(form, "calTotals")).SelectedDates.Add(Today.AddDays(-1));
+            Call(form, "DoSelectedDatesChanged", null, EventArgs.Empty);
+            Assert.Equal("04:30:00", lvw.Items[0].SubItems[1].Text);
+            Assert.Equal("    Design", lvw.Items[1].Text);
+            Assert.Equal("03:30:00", lvw.Items[1].SubItems[1].Text);
+        }
+
+        [Fact]
+        public void WindowsKeepTheirPlaceColumnViewAndZoom()
+        {
+            TestDatabase.Open();
+            clsRaltato.Settings.CalendarWindowSize = Size.Empty;
+            fclsViewTimeTotals calendar = new fclsViewTimeTotals();
+            Assert.Equal(FormStartPosition.CenterScreen, calendar.StartPosition);
+            calendar.Location = new Point(40, 50);
+            calendar.Size = new Size(600, 300);
+            ((ColumnHeader)Get(calendar, "colProject")).Width = 150;
+            Call(calendar, "DoClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
+            calendar = new fclsViewTimeTotals();
+            Assert.Equal(new Point(40, 50), calendar.Location);
+            Assert.Equal(new Size(600, 300), calendar.Size);
+            Assert.Equal(150, ((ColumnHeader)Get(calendar, "colProject")).Width);
+
+            fclsHistory form;
+            OpenHistory(4, out form);
+            ((ComboBox)Get(form, "cboView")).SelectedIndex = 6;
+            ((ComboBox)Get(form, "cboZoom")).SelectedItem = "300%";
+            Call(form, "DoClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
+            Assert.Equal(7, clsRaltato.Settings.HistoryView);
+            form = new fclsHistory();
+            ctrlHistoryGrid grid = ((ctrlHistoryPanel)Get(form, "pnlHistory")).Grid;
+            Assert.Equal(7, grid.Days);
+            Assert.Equal(Today.AddDays(-6), grid.FirstDay);
+            Assert.Equal(300, grid.HourHeight);
+            Assert.Equal(24 * 300 + 1, grid.Height);
+        }
+
+        [Fact]
+        public void BlockAcrossMidnightIsSplitAndContinuedWhenItStartsBeforeTheView()
+        {
+            TestDatabase.Open();
+            clsProject p = TestDatabase.AddProject("Alpha");
+            int id = AddBlock(p, null, Today.AddHours(-2), Today.AddHours(2));
+
+            fclsHistory form;
+            clsBlock b = BlockById(OpenHistory(2, out form), id);
+            Assert.Equal(2, b.Bounds.Rectangles.Count);
+            Rectangle first = (Rectangle)b.Bounds.Rectangles[0], second = (Rectangle)b.Bounds.Rectangles[1];
+            Assert.Equal(2400, first.Bottom);
+            Assert.Equal(0, second.Top);
+            Assert.True(second.X > first.Right);
+            Assert.False(b.ContinuesPastStart);
+
+            b = BlockById(OpenHistory(1, out form), id);
+            Assert.Single(b.Bounds.Rectangles);
+            Assert.True(b.ContinuesPastStart);
+        }
+
+        [Fact]
+        public void DraggingTheEdgesChangesStartAndEndAndOkWritesThemKeepingTheRunningBlockOpen()
+        {
+            TestDatabase.Open();
+            clsProject p = TestDatabase.AddProject("Alpha");
+            int id = AddBlock(p, null, Today.AddHours(9), Today.AddHours(10));
+            int running = AddBlock(p, null, DateTime.Now.AddMinutes(-5), null);
+
+            fclsHistory form;
+            ctrlHistoryGrid grid = OpenHistory(1, out form);
+            clsBlock b = BlockById(grid, id);
+            Rectangle r = (Rectangle)b.Bounds.Rectangles[0];
+            Mouse(grid, "OnMouseDown", r.X + 10, r.Bottom - 2);
+            Mouse(grid, "OnMouseMove", r.X + 10, grid.TimeToY(TimeSpan.FromHours(11)));
+            Mouse(grid, "OnMouseUp", r.X + 10, grid.TimeToY(TimeSpan.FromHours(11)));
+            Mouse(grid, "OnMouseDown", r.X + 10, r.Top + 2);
+            Mouse(grid, "OnMouseMove", r.X + 10, grid.TimeToY(TimeSpan.FromHours(8.5)));
+            Mouse(grid, "OnMouseUp", r.X + 10, grid.TimeToY(TimeSpan.FromHours(8.5)));
+            Assert.Equal(Today.AddHours(8.5), b.Start);
+            Assert.Equal(Today.AddHours(11), b.End);
+
+            grid.SelectedBlock = BlockById(grid, running);
+            Call(form, "ShowProperties");
+            ((TextBox)Get(form, "txtNote")).Text = "call";
+            Assert.Equal(Today.AddHours(10), Convert.ToDateTime(Row(id).Rows[0]["end_time"]));
+
+            Call(form, "DoOK", null, EventArgs.Empty);
+            Assert.Equal(Today.AddHours(8.5), Convert.ToDateTime(Row(id).Rows[0]["start_time"]));
+            Assert.Equal(Today.AddHours(11), Convert.ToDateTime(Row(id).Rows[0]["end_time"]));
+            Assert.Equal("call", Row(running).Rows[0]["notes"]);
+            Assert.Equal(DBNull.Value, Row(running).Rows[0]["end_time"]);
+        }
+
+        [Fact]
+        public void CancelWritesNothingAndOkWritesTheProjectChangeAndTheDeletion()
+        {
+            TestDatabase.Open();
+            clsProject alpha = TestDatabase.AddProject("Alpha", "Design");
+            clsProject beta = TestDatabase.AddProject("Beta");
+            int kept = AddBlock(alpha, (clsTask)alpha.Tasks[0], Today.AddHours(9), Today.AddHours(10));
+            int deleted = AddBlock(alpha, null, Today.AddHours(11), Today.AddHours(12));
+
+            fclsHistory form;
+            ctrlHistoryGrid grid = OpenHistory(1, out form);
+            grid.SelectedBlock = BlockById(grid, kept);
+            Call(form, "ShowProperties");
+            ComboBox projects = (ComboBox)Get(form, "cboProject");
+            projects.SelectedIndex = projects.Items.IndexOf(beta);
+            grid.SelectedBlock = BlockById(grid, deleted);
+            Call(form, "DoDelete", null, EventArgs.Empty);
+            Assert.Null(BlockById(grid, deleted));
+
+            Call(form, "DoClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
+            Assert.Equal(alpha.id, Convert.ToInt32(Row(kept).Rows[0]["project_id"]));
+            Assert.Equal(1, Row(deleted).Rows.Count);
+
+            Call(form, "DoOK", null, EventArgs.Empty);
+            Assert.Equal(beta.id, Convert.ToInt32(Row(kept).Rows[0]["project_id"]));
+            Assert.Equal(0, Convert.ToInt32(Row(kept).Rows[0]["task_id"]));
+            Assert.Equal(0, Row(deleted).Rows.Count);
+        }
+
+        [Fact]
+        public void PrintDrawsTheBlocksInTheirColour()
+        {
+            TestDatabase.Open();
+            clsProject p = TestDatabase.AddProject("Alpha");
+            AddBlock(p, null, Today.AddHours(6), Today.AddHours(18));
+
+            fclsHistory form;
+            clsHistoryDocument doc = new clsHistoryDocument(OpenHistory(1, out form));
+            // On the printer (CI sets up the PDF printer), as the Print button does.
+            if (PrinterSettings.InstalledPrinters.Count > 0) Call(form, "DoPrint", null, EventArgs.Empty);
+            PreviewPrintController preview = new PreviewPrintController();
+            doc.PrintController = preview;
+            doc.Print();
+            Bitmap page = (Bitmap)preview.GetPreviewPageInfo()[0].Image;
+            Assert.Equal(Color.Blue.ToArgb(), page.GetPixel(page.Width / 2, page.Height / 2).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), page.GetPixel(page.Width / 2, page.Height / 8).ToArgb());
+        }
+    }
+}
