@@ -578,10 +578,19 @@ namespace Raltato
 
 		/// <summary>
 		/// Sets the projects' and tasks' times to the user's time of today, and picks up the running
-		/// block, which makes its project and task the active ones.
+		/// block, which makes its project and task the active ones; without one, timing stops
+		/// unless it is paused.
 		/// </summary>
 		public static void RecoverTimeTotals(ArrayList projects)
 		{
+			// Only a block still open in the database keeps timing going, for instance after the
+			// history view ended or deleted the running one.
+			if(Paused == false)
+			{
+				ActiveProject = null;
+				ActiveTask = null;
+				m_iBlockId = -1;
+			}
 			foreach(clsProject p in projects)
 			{
 				p.ClearTime();

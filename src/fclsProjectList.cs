@@ -1630,6 +1630,8 @@ namespace Raltato
 			if(fclsHist.ShowDialog() == DialogResult.OK)
 			{
 				clsRaltato.RecoverTimeTotals(clsRaltato.Projects);
+				this.lvwProjects.Invalidate();
+				UpdateToolBar();
 			}
 
 			// Forms shown with ShowDialog are not disposed when they close, so this is done here.

@@ -126,6 +126,11 @@ namespace Raltato.Tests
             Assert.Equal("Design", clsRaltato.ActiveTask.Name);
             Assert.Same(clsRaltato.ActiveProject, clsRaltato.Projects[0]);
             Assert.False(clsRaltato.Paused);
+
+            // The history view gives the running block an end: timing stops.
+            clsRaltato.dbRaltato.ExecuteDatabase("UPDATE Blocks SET end_time=@end", new clsDatabaseParameter("end", DateTime.Now));
+            clsRaltato.RecoverTimeTotals(clsRaltato.Projects);
+            Assert.Null(clsRaltato.ActiveProject);
         }
     }
 }
