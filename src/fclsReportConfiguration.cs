@@ -206,6 +206,13 @@ namespace Raltato
 			this.txtNotes = new System.Windows.Forms.TextBox();
 			this.butOK = new System.Windows.Forms.Button();
 			this.butCancel = new System.Windows.Forms.Button();
+			this.grpTemplate = new System.Windows.Forms.GroupBox();
+			this.picTemplateIcon = new System.Windows.Forms.PictureBox();
+			this.lblFileName = new System.Windows.Forms.Label();
+			this.lblTemplateFile = new System.Windows.Forms.Label();
+			this.butBrowse = new System.Windows.Forms.Button();
+			this.butEditTemplate = new System.Windows.Forms.Button();
+			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.tabCtrlReport.SuspendLayout();
 			this.tabGeneral.SuspendLayout();
 			this.grpFormating.SuspendLayout();
@@ -611,6 +618,69 @@ namespace Raltato
 			this.txtNotes.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.txtNotes.Size = new System.Drawing.Size(320, 307);
 			this.txtNotes.TabIndex = 15;
+			// 
+			// grpTemplate
+			// 
+			this.grpTemplate.BackColor = System.Drawing.Color.Transparent;
+			this.grpTemplate.Controls.AddRange(new System.Windows.Forms.Control[] {
+																					  this.picTemplateIcon,
+																					  this.lblFileName,
+																					  this.lblTemplateFile,
+																					  this.butBrowse,
+																					  this.butEditTemplate});
+			this.grpTemplate.Location = new System.Drawing.Point(8, 260);
+			this.grpTemplate.Name = "grpTemplate";
+			this.grpTemplate.Size = new System.Drawing.Size(324, 80);
+			this.grpTemplate.TabIndex = 11;
+			this.grpTemplate.TabStop = false;
+			this.grpTemplate.Text = "Template";
+			this.tabGeneral.Controls.Add(this.grpTemplate);
+			// 
+			// picTemplateIcon
+			// 
+			this.picTemplateIcon.Location = new System.Drawing.Point(12, 20);
+			this.picTemplateIcon.Name = "picTemplateIcon";
+			this.picTemplateIcon.Size = new System.Drawing.Size(32, 32);
+			this.picTemplateIcon.TabIndex = 0;
+			// 
+			// lblFileName
+			// 
+			this.lblFileName.Location = new System.Drawing.Point(52, 18);
+			this.lblFileName.Name = "lblFileName";
+			this.lblFileName.Size = new System.Drawing.Size(264, 16);
+			this.lblFileName.TabIndex = 1;
+			this.lblFileName.Text = "Template file:";
+			// 
+			// lblTemplateFile
+			// 
+			this.lblTemplateFile.AutoEllipsis = true;
+			this.lblTemplateFile.Location = new System.Drawing.Point(52, 34);
+			this.lblTemplateFile.Name = "lblTemplateFile";
+			this.lblTemplateFile.Size = new System.Drawing.Size(264, 16);
+			this.lblTemplateFile.TabIndex = 2;
+			this.lblTemplateFile.Text = report.Template.FileName;
+			// 
+			// butBrowse
+			// 
+			this.butBrowse.Location = new System.Drawing.Point(130, 52);
+			this.butBrowse.Name = "butBrowse";
+			this.butBrowse.Size = new System.Drawing.Size(80, 23);
+			this.butBrowse.TabIndex = 3;
+			this.butBrowse.Text = "Browse...";
+			this.butBrowse.Click += new System.EventHandler(this.OnBrowse);
+			// 
+			// butEditTemplate
+			// 
+			this.butEditTemplate.Location = new System.Drawing.Point(216, 52);
+			this.butEditTemplate.Name = "butEditTemplate";
+			this.butEditTemplate.Size = new System.Drawing.Size(100, 23);
+			this.butEditTemplate.TabIndex = 4;
+			this.butEditTemplate.Text = "Edit Template...";
+			this.butEditTemplate.Click += new System.EventHandler(this.DoEditTemplate);
+			// 
+			// openFileDialog
+			// 
+			this.openFileDialog.Filter = "Report templates (*.xml)|*.xml";
 			// 
 			// butOK
 			// 
