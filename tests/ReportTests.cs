@@ -216,7 +216,7 @@ namespace Raltato.Tests
             f.Dispose();
 
             r.ShowTaskBreakdown = true;
-            r.TimeFormat = "Minutes";
+            r.TimeFormat = "HH:MM";
             r.FontColor = Color.Navy;
             r.Round = true;
             r.RoundDirection = clsConfig.RoundingDirections.Down;
@@ -230,6 +230,8 @@ namespace Raltato.Tests
             fee.Included = false;
             r.Taxes.Add(fee);
             r.SaveConfiguration();
+            // Saving again replaces the options saved before.
+            r.TimeFormat = "Minutes";
             r.SaveConfiguration();
 
             clsTemplate reread = new clsTemplate();
