@@ -286,21 +286,31 @@ namespace Raltato
 		#region Drawing
 
 		/// <summary>
-		/// The pages drawn on bitmaps of the printer's paper size, one pixel to a point.
+		/// The pages drawn on bitmaps of the printer's paper size, or of a Letter page with inch
+		/// margins when no printer is installed, one pixel to a point.
 		/// </summary>
 		public ArrayList DrawPages()
 		{
 			ArrayList pages = new ArrayList();
-			PageSettings settings = this.DefaultPageSettings;
-			Rectangle margins = new Rectangle(settings.Margins.Left, settings.Margins.Top,
-				settings.PaperSize.Width - settings.Margins.Left - settings.Margins.Right,
-				settings.PaperSize.Height - settings.Margins.Top - settings.Margins.Bottom);
+			PaperSize paper = new PaperSize("Letter", 850, 1100);
+			Margins pageMargins = new Margins(100, 100, 100, 100);
+			try
+			{
+				paper = this.DefaultPageSettings.PaperSize;
+				pageMargins = this.DefaultPageSettings.Margins;
+			}
+			catch (InvalidPrinterException)
+			{
+			}
+			Rectangle margins = new Rectangle(pageMargins.Left, pageMargins.Top,
+				paper.Width - pageMargins.Left - pageMargins.Right,
+				paper.Height - pageMargins.Top - pageMargins.Bottom);
 			m_iRow = 0;
 			m_iBand = 0;
 			bool more = true;
 			while (more)
 			{
-				Bitmap page = new Bitmap((int)(settings.PaperSize.Width * 0.72f), (int)(settings.PaperSize.Height * 0.72f));
+				Bitmap page = new Bitmap((int)(paper.Width * 0.72f), (int)(paper.Height * 0.72f));
 				page.SetResolution(72, 72);
 				using (Graphics g = Graphics.FromImage(page))
 				{
