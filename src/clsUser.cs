@@ -73,6 +73,26 @@ namespace Raltato
 			return string.Empty;
 		}
 
+		/// <summary>
+		/// Saves the group and rights that an administrator sets. The group decides which
+		/// projects the user may use, so the change is marked for every copy of the program,
+		/// this one too.
+		/// </summary>
+		public void SaveRights()
+		{
+			clsRaltato.dbRaltato.ExecuteDatabase(
+				"UPDATE Users SET user_group=@user_group, administrator=@administrator, modify_projects=@modify_projects, " +
+				"modify_tasks=@modify_tasks, modify_client_info=@modify_client_info, generate_reports=@generate_reports WHERE user_id=@user_id",
+				new clsDatabaseParameter("user_group", this.Group),
+				new clsDatabaseParameter("administrator", this.Administrator),
+				new clsDatabaseParameter("modify_projects", this.ModifyProjects),
+				new clsDatabaseParameter("modify_tasks", this.ModifyTasks),
+				new clsDatabaseParameter("modify_client_info", this.ModifyClientInfo),
+				new clsDatabaseParameter("generate_reports", this.GenerateReports),
+				new clsDatabaseParameter("user_id", Convert.ToInt32(this.Id)));
+			clsRaltato.dbRaltato.ExecuteDatabase("UPDATE Revision SET revision=revision+1");
+		}
+
 		public override string ToString()
 		{
 			return this.FirstName + " " + this.LastName;

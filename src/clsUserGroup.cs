@@ -22,6 +22,23 @@ namespace Raltato {
         }
 
         /// <summary>
+        /// Stores the new group.
+        /// </summary>
+        public void Add() {
+            clsRaltato.dbRaltato.ExecuteDatabase("INSERT INTO UserGroups (user_group) VALUES (@user_group)", new clsDatabaseParameter("user_group", Name));
+        }
+
+        /// <summary>
+        /// Deletes the group with its access to projects; its users are left without a group.
+        /// </summary>
+        public void Delete() {
+            clsDatabaseParameter group = new clsDatabaseParameter("user_group", Name);
+            clsRaltato.dbRaltato.ExecuteDatabase("UPDATE Users SET user_group='' WHERE user_group=@user_group", group);
+            clsRaltato.dbRaltato.ExecuteDatabase("DELETE FROM Access WHERE user_group=@user_group", group);
+            clsRaltato.dbRaltato.ExecuteDatabase("DELETE FROM UserGroups WHERE user_group=@user_group", group);
+        }
+
+        /// <summary>
         /// ToString wird in der CheckListBox verwendet,
         /// welche (warum auch immer) erst ToString aufruft um dem Item Datencontainer anzulegen
         /// und danach erst den Wert der Checkbox aus dem Item liest.

@@ -644,6 +644,8 @@ namespace Raltato
             // Clearing also resets SelectedIndex to -1, which the selection loop below relies on
             // when the search is repeated.
             cboDatabase.Items.Clear();
+            // A search that failed (Mono has no SqlDataSourceEnumerator) lists nothing.
+            if ( e.Error == null )
             foreach ( DataRow dr in dtServers.Rows )
             {
                 // Rows with an empty server or instance name are skipped, so an instance without a
