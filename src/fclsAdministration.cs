@@ -537,9 +537,11 @@ namespace Raltato
 			{
 				rdoEveryone.Checked = p.AccessType == clsProject.AccessTypes.All;
 				rdoChosen.Checked = p.AccessType == clsProject.AccessTypes.User;
+				// Under Mono an item added as checked may be drawn unchecked, so each check is set
+				// once its item is in the list.
 				foreach(clsUserGroup ug in m_groups)
 				{
-					chklstGroups.Items.Add(ug, p.GroupHasAccess(ug));
+					chklstGroups.SetItemChecked(chklstGroups.Items.Add(ug), p.GroupHasAccess(ug));
 				}
 				foreach(clsUser u in m_users)
 				{
@@ -548,7 +550,7 @@ namespace Raltato
 					{
 						chosen = chosen || (pu.Id == u.Id && pu.HasAccess);
 					}
-					chklstUsers.Items.Add(u, chosen);
+					chklstUsers.SetItemChecked(chklstUsers.Items.Add(u), chosen);
 				}
 			}
 			m_loading = false;

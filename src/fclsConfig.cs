@@ -334,6 +334,7 @@ namespace Raltato
 			// 
 			// chklstButtons
 			// 
+			this.chklstButtons.CheckOnClick = true;
 			this.chklstButtons.Location = new System.Drawing.Point(8, 28);
 			this.chklstButtons.Name = "chklstButtons";
 			this.chklstButtons.Size = new System.Drawing.Size(248, 180);
@@ -399,6 +400,7 @@ namespace Raltato
 			// 
 			// txtAddress
 			// 
+			this.txtAddress.AcceptsReturn = true;
 			this.txtAddress.Location = new System.Drawing.Point(88, 36);
 			this.txtAddress.Multiline = true;
 			this.txtAddress.Name = "txtAddress";

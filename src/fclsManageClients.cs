@@ -137,6 +137,7 @@ namespace Raltato
 			// 
 			// txtAddress
 			// 
+			this.txtAddress.AcceptsReturn = true;
 			this.txtAddress.Location = new System.Drawing.Point(248, 84);
 			this.txtAddress.Multiline = true;
 			this.txtAddress.Name = "txtAddress";
