@@ -1234,6 +1234,7 @@ namespace Raltato
 				this.Cursor = Cursors.WaitCursor;
 			} // while
 			
+			clsRaltato.Company.load();
 			clsRaltato.Projects = clsRaltato.GetProjects();
 			clsRaltato.RecoverTimeTotals(clsRaltato.Projects);
 			
@@ -1681,6 +1682,7 @@ namespace Raltato
 				clsRaltato.Company.save();
 
 				clsRaltato.UpdateUser();
+				this.UpdateReportMenu();
 
 				this.UpdateForm();
 
