@@ -115,5 +115,33 @@ namespace Raltato.Tests
             Assert.Same(((clsProject)clsRaltato.Projects[0]).Tasks[0], clsRaltato.ActiveTask);
             Assert.Equal(TimeSpan.FromMinutes(3), ((clsProject)clsRaltato.Projects[0]).time);
         }
+
+        [Fact]
+        public void TrayMenuStartsATaskOrTheGeneralRowAndPausesAndStops()
+        {
+            TestDatabase.Open();
+            TestDatabase.AddProject("Alpha", "Design");
+            fclsProjectList main = new fclsProjectList();
+            clsRaltato.Projects = clsRaltato.GetProjects();
+            main.PopulateProjectList(clsRaltato.Projects);
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(fclsProjectList).GetMethod("OnSystemTrayMenuPopup", flags).Invoke(main, new object[] { main, EventArgs.Empty });
+            ContextMenu tray = (ContextMenu)typeof(fclsProjectList).GetField("cxtSystemTray", flags).GetValue(main);
+
+            MenuItem alpha = tray.MenuItems[0];
+            Assert.Equal("General", alpha.MenuItems[0].Text);
+            alpha.MenuItems[1].PerformClick();
+            Assert.Equal("Design", clsRaltato.ActiveTask.Name);
+            alpha.MenuItems[0].PerformClick();
+            Assert.Null(clsRaltato.ActiveTask);
+            Assert.Same(clsRaltato.Projects[0], clsRaltato.ActiveProject);
+
+            typeof(fclsProjectList).GetMethod("OnSystemTrayMenuPopup", flags).Invoke(main, new object[] { main, EventArgs.Empty });
+            tray.MenuItems[tray.MenuItems.Count - 4].PerformClick();
+            Assert.True(clsRaltato.Paused);
+            tray.MenuItems[tray.MenuItems.Count - 5].PerformClick();
+            Assert.Null(clsRaltato.ActiveProject);
+            Assert.Equal(2, clsRaltato.GetBlocks(new ArrayList(), new ArrayList(), DateTime.Today, DateTime.Today).Count);
+        }
     }
 }
