@@ -70,6 +70,10 @@ namespace Raltato
         {
             Graphics g = e.Graphics;
             {
+                // Mono's printer places text in points whatever the page unit, so the page is
+                // drawn in points, scaled from its hundredths of an inch.
+                g.PageUnit = GraphicsUnit.Point;
+                g.ScaleTransform(0.72f, 0.72f);
                 g.FillRectangle(Brushes.White, e.PageBounds);
                 float xScale, yScale;
 
