@@ -143,5 +143,26 @@ namespace Raltato.Tests
             Assert.Null(clsRaltato.ActiveProject);
             Assert.Equal(2, clsRaltato.GetBlocks(new ArrayList(), new ArrayList(), DateTime.Today, DateTime.Today).Count);
         }
+
+        [Fact]
+        public void DeletingATaskOrProjectDropsItsRecordedTime()
+        {
+            TestDatabase.Open();
+            clsProject p = TestDatabase.AddProject("Alpha", "Design", "Build");
+            clsProject other = TestDatabase.AddProject("Beta");
+            clsRaltato.SetActiveProject(p, (clsTask)p.Tasks[0]);
+            clsRaltato.SetActiveProject(p, (clsTask)p.Tasks[1]);
+            clsRaltato.SetActiveProject(other, null);
+            clsRaltato.PunchOut();
+
+            Assert.True(clsRaltato.DeleteTask((clsTask)p.Tasks[0]));
+            Assert.Equal(2, clsRaltato.GetBlocks(new ArrayList(), new ArrayList(), DateTime.Today, DateTime.Today).Count);
+            Assert.True(clsRaltato.DeleteProject(p));
+            ArrayList blocks = clsRaltato.GetBlocks(new ArrayList(), new ArrayList(), DateTime.Today, DateTime.Today);
+            Assert.Single(blocks);
+            Assert.Equal("Beta", ((clsBlock)blocks[0]).Project.name);
+            Assert.Single(clsRaltato.GetProjects());
+            Assert.Empty(clsRaltato.dbRaltato.QueryDatabase("SELECT * FROM Tasks").Rows);
+        }
     }
 }
