@@ -30,6 +30,22 @@ namespace Raltato
         }
 
         /// <summary>
+        /// Under Mono, saving writes a text setting that still holds its default as empty text, so
+        /// each one is assigned again first and its value is written.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (System.Configuration.SettingsPropertyValue value in this.PropertyValues)
+            {
+                if (value.PropertyValue is string)
+                {
+                    this[value.Name] = value.PropertyValue;
+                }
+            }
+            base.Save();
+        }
+
+        /// <summary>
         /// String setters call ToString on the value, so assigning null throws instead of storing
         /// null.
         /// </summary>

@@ -46,26 +46,6 @@ namespace Raltato
 
 		#endregion
 
-		static clsRaltato()
-		{
-			Settings.SettingsSaving += new System.Configuration.SettingsSavingEventHandler(OnSettingsSaving);
-		}
-
-		/// <summary>
-		/// Under Mono, saving writes a text setting that still holds its default as empty text, so
-		/// each one is assigned again first and its value is written.
-		/// </summary>
-		private static void OnSettingsSaving(object sender, System.ComponentModel.CancelEventArgs e)
-		{
-			foreach(System.Configuration.SettingsPropertyValue value in Settings.PropertyValues)
-			{
-				if(value.PropertyValue is string)
-				{
-					Settings[value.Name] = value.PropertyValue;
-				}
-			}
-		}
-
 		#region Database and Login
 
 		public static void ValidateKey()

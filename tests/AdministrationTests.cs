@@ -54,6 +54,15 @@ namespace Raltato.Tests
         }
 
         [Fact]
+        public void SavedSettingsKeepTheDefaultsOfTextSettings()
+        {
+            clsConfig settings = new clsConfig();
+            settings.ShowToolBar = true;
+            settings.Save();
+            Assert.Equal("Total time", new clsConfig().StatusBarText);
+        }
+
+        [Fact]
         public void ConfigurationOkSavesTheSettingsAndKeepsTheDatabaseOpen()
         {
             TestDatabase.Open();
