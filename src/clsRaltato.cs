@@ -160,25 +160,22 @@ namespace Raltato
 			ArrayList projects = GetProjects(User, false);
 			foreach(clsProject p in projects)
 			{
-				int i = Projects.IndexOf(p);
-				if(i < 0)
+				clsProject old = FindProject(Projects, p.id);
+				if(old == null)
 				{
 					continue;
 				}
-				clsProject old = (clsProject)Projects[i];
 				p.time = old.time;
 				p.Expanded = old.Expanded;
 				foreach(clsTask t in p.Tasks)
 				{
-					foreach(clsTask oldTask in old.Tasks)
+					clsTask oldTask = FindTask(old, t.Id);
+					if(oldTask != null)
 					{
-						if(oldTask.Id == t.Id)
+						t.Time = oldTask.Time;
+						if(oldTask == ActiveTask)
 						{
-							t.Time = oldTask.Time;
-							if(oldTask == ActiveTask)
-							{
-								ActiveTask = t;
-							}
+							ActiveTask = t;
 						}
 					}
 				}
@@ -608,14 +605,7 @@ namespace Raltato
 				{
 					continue;
 				}
-				clsTask t = null;
-				foreach(clsTask task in p.Tasks)
-				{
-					if(task.Id == Convert.ToInt32(dr["task_id"]))
-					{
-						t = task;
-					}
-				}
+				clsTask t = FindTask(p, Convert.ToInt32(dr["task_id"]));
 
 				DateTime start = Convert.ToDateTime(dr["start_time"]);
 				if(dr["end_time"] == DBNull.Value)
@@ -680,13 +670,7 @@ namespace Raltato
 				{
 					continue;
 				}
-				foreach(clsTask t in b.Project.Tasks)
-				{
-					if(t.Id == Convert.ToInt32(dr["task_id"]))
-					{
-						b.Task = t;
-					}
-				}
+				b.Task = FindTask(b.Project, Convert.ToInt32(dr["task_id"]));
 				b.Start = Convert.ToDateTime(dr["start_time"]);
 				b.Running = dr["end_time"] == DBNull.Value;
 				b.End = b.Running ? DateTime.Now : Convert.ToDateTime(dr["end_time"]);
@@ -806,6 +790,18 @@ namespace Raltato
 				if(p.id == id)
 				{
 					return p;
+				}
+			}
+			return null;
+		}
+
+		private static clsTask FindTask(clsProject project, int id)
+		{
+			foreach(clsTask t in project.Tasks)
+			{
+				if(t.Id == id)
+				{
+					return t;
 				}
 			}
 			return null;
