@@ -19,13 +19,13 @@ namespace Raltato
             switch (st) 
             {
                 case "^":
-                    // Only these symbols have a rank. Comparison and logic operators and the word
-                    // forms fall to 0, so they bind loosest, and "MOD" ranks below "%" even though
-                    // both are listed.
+                    // Only these have a rank. Comparison and logic operators fall to 0, so they
+                    // bind loosest.
                     return 3;
                 case "*":
                 case "/":
                 case "%":
+                case "MOD":
                     return 2;
                 case "+":
                 case "-":
@@ -227,10 +227,10 @@ namespace Raltato
                             {
                                 operatorValue = (string)OperatorStack.Pop();
                                         
-                                // Only the single top operator is compared. On a tie or lower
-                                // rank, the new operator goes straight to output, and the popped
-                                // operator is neither pushed back nor emitted.
-                                if(Priority(token.Value) > Priority(operatorValue)) 
+                                // Only the single top operator is compared. An open bracket, or
+                                // a lower rank, keeps it on the stack under the new operator; on
+                                // a tie or higher rank the popped operator goes to output.
+                                if(operatorValue == "(" || Priority(token.Value) > Priority(operatorValue)) 
                                 {
                                     OperatorStack.Push(operatorValue);
                                     OperatorStack.Push(token.Value);
@@ -243,6 +243,7 @@ namespace Raltato
                                 else 
                                 {                                                                       
                                     // output operator
+                                    token.Value = operatorValue;
                                     Tokens.Add(token);
                                 }
                                    
@@ -716,8 +717,32 @@ namespace Raltato
                                     Result.Value = "0";
                                 }
                                 break;
-                            // Operators with no case, such as "%", "MOD", "NOT" and "!", return
-                            // their own symbol text as a Number token.
+                            case "%":
+                            case "MOD":
+                                if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
+                                {
+                                    Result.Type = Token.TokenTypes.Number;
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) % float.Parse(rightValue.Value) );
+                                }
+                                else
+                                {
+                                    Result.Type = Token.TokenTypes.Empty;
+                                }
+                                break;
+                            case "!":
+                            case "NOT":
+                                // The missing left-hand operand is the placeholder "0"; only the
+                                // right-hand one is negated.
+                                Result.Type = Token.TokenTypes.Number;
+                                if(rightValue.Value=="0")
+                                {
+                                    Result.Value = "1";
+                                }
+                                else
+                                {
+                                    Result.Value = "0";
+                                }
+                                break;
                             default:
                                 Result.Type = Token.TokenTypes.Number;
                                 Result.Value = tree.Value.Value;
