@@ -348,6 +348,7 @@ namespace Raltato
 			dbRaltato.ExecuteDatabase("DELETE FROM UserProjects WHERE project_id=@project_id", projectId);
 			dbRaltato.ExecuteDatabase("DELETE FROM Tasks WHERE project_id=@project_id", projectId);
 			dbRaltato.ExecuteDatabase("DELETE FROM Projects WHERE project_id=@project_id", projectId);
+			Projects.Remove(FindProject(Projects, proj.id));
 			Touch();
 			return true;
 		}

@@ -237,6 +237,11 @@ namespace Raltato
 				}
 			}
 			EndUpdate();
+			// Selected rows that are gone leave the selection, which Mono's Items.Clear does not report.
+			if(this.SelectedItems.Count < selected.Count)
+			{
+				OnSelectedIndexChanged(EventArgs.Empty);
+			}
 		}
 
 		private void SortRows(IComparer projectComparer, IComparer taskComparer)

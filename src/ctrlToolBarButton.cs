@@ -152,8 +152,8 @@ namespace Raltato
 				y += this.lblText.Location.Y;
 			}
 
-			// Released inside the limits of the button: fire the attached event
-			if( this.OnClick != null && x > 0 && x < this.Width && y > 0 && y < this.Height) 
+			// Released inside the limits of an enabled button: fire the attached event
+			if( this.OnClick != null && this.m_enabled && x > 0 && x < this.Width && y > 0 && y < this.Height) 
 			{
 				this.OnClick( this, EventArgs.Empty );
 			}

@@ -888,9 +888,9 @@ namespace Raltato
 			{
 				fclsList.StartPosition = FormStartPosition.Manual;
 				fclsList.Location = clsRaltato.Settings.ProjectListLocation;
-				// The restored height is the saved height less the menu bar height. For example, a
-				// saved height of 500 with a 20-pixel menu bar gives 480.
-				fclsList.Size = new System.Drawing.Size(clsRaltato.Settings.ProjectListSize.Width, clsRaltato.Settings.ProjectListSize.Height - SystemInformation.MenuHeight);
+				// On Windows the restored height is the saved height less the menu bar height, which
+				// the menu adds again; Mono keeps the saved height as it is.
+				fclsList.Size = new System.Drawing.Size(clsRaltato.Settings.ProjectListSize.Width, clsRaltato.Settings.ProjectListSize.Height - (Type.GetType("Mono.Runtime") == null ? SystemInformation.MenuHeight : 0));
 			}
 
 			// A width of 0 or less means none was saved, so the designer width of 184 stays.
@@ -1126,8 +1126,8 @@ namespace Raltato
 			{
 				this.tlbtnStart.Enabled = true;
 				this.mnuProjectsSelect.Enabled = true;
-				this.tlbtnTask.Enabled = true;
-				this.mnuProjectAddTask.Enabled = true;
+				this.tlbtnTask.Enabled = this.lvwProjects.SelectedItems[0].Tag is clsProject;
+				this.mnuProjectAddTask.Enabled = this.tlbtnTask.Enabled;
 			}
 			else
 			{
@@ -1517,8 +1517,12 @@ namespace Raltato
 
 		private void OnColumnWidthChanged(object sender, System.Windows.Forms.ColumnWidthChangedEventArgs e)
 		{
-			// Store the width of the project column
-			clsRaltato.Settings.ProjectsColumnWidth = this.lvwProjects.Columns[0].Width;
+			// Store the width of the project column. Mono also reports the designer width, set
+			// before the list has a handle; Windows does not.
+			if(this.lvwProjects.IsHandleCreated)
+			{
+				clsRaltato.Settings.ProjectsColumnWidth = this.lvwProjects.Columns[0].Width;
+			}
 		}
 
 		private void OnSelectionChanged(object sender, System.EventArgs e)
@@ -1976,8 +1980,8 @@ namespace Raltato
 		}
 
 		/// <summary>
-		/// Limited use caps clsRaltato.Projects at three. A new project joins that list only when it
-		/// is visible.
+		/// Limited use caps clsRaltato.Projects at three. A new project joins that list whether or
+		/// not it is visible.
 		/// </summary>
 		private void DoAddProject(object sender, System.EventArgs e)
 		{
@@ -2007,10 +2011,10 @@ namespace Raltato
 					clsRaltato.AddProject(proj);
 
 					// Then stick it in the listview...
+					clsRaltato.Projects.Add(proj);
 					if(proj.Visible)
 					{
 						this.lvwProjects.AddProject(proj);
-						clsRaltato.Projects.Add(proj);
 					}
 
 					// Each user with access to the new project gets the same visibility.
@@ -2165,6 +2169,7 @@ namespace Raltato
 				this.lvwProjects.Invalidate(); 
 				this.txtEdit.Visible = true;
 				this.txtEdit.Focus();
+				this.txtEdit.SelectAll();
 			}
 		}
 		/// <summary>

@@ -164,5 +164,50 @@ namespace Raltato.Tests
             Assert.Single(clsRaltato.GetProjects());
             Assert.Empty(clsRaltato.dbRaltato.QueryDatabase("SELECT * FROM Tasks").Rows);
         }
+
+        [Fact]
+        public void TheLimitedEditionRefusesAFourthProjectEvenHiddenOnesAndADeletedOneFreesItsPlace()
+        {
+            TestDatabase.Open();
+            Assert.True(clsRaltato.Limited);
+            fclsProjectList main = new fclsProjectList();
+            System.Reflection.MethodInfo add = typeof(fclsProjectList).GetMethod("DoAddProject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            int upgrades = 0;
+            // Answers each dialog that Add Project opens: the new project is hidden, the upgrade
+            // notice is counted.
+            EventHandler answer = delegate
+            {
+                foreach (Form f in new ArrayList(Application.OpenForms))
+                {
+                    if (f is fclsProjectProperties)
+                    {
+                        ((CheckBox)f.Controls.Find("chkVisible", true)[0]).Checked = false;
+                        ((Button)f.Controls.Find("butOK", true)[0]).PerformClick();
+                    }
+                    else if (f is fclsUpgrade)
+                    {
+                        upgrades++;
+                        f.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            Application.Idle += answer;
+            try
+            {
+                for (int i = 0; i < 4; i++) add.Invoke(main, new object[] { main, EventArgs.Empty });
+                Assert.Equal(1, upgrades);
+                Assert.Equal(3, clsRaltato.GetProjects().Count);
+
+                clsRaltato.DeleteProject((clsProject)clsRaltato.Projects[0]);
+                add.Invoke(main, new object[] { main, EventArgs.Empty });
+                Assert.Equal(1, upgrades);
+                Assert.Equal(3, clsRaltato.GetProjects().Count);
+                Assert.Empty(main.lvwProjects.Items);
+            }
+            finally
+            {
+                Application.Idle -= answer;
+            }
+        }
     }
 }
