@@ -122,6 +122,18 @@ namespace Raltato
             // Blocks are fetched with the user and project lists exactly as passed, before empty
             // lists are replaced below.
             Blocks = clsRaltato.GetBlocks(users, projects, DateFrom, DateTo);
+            // Only the part of a block within the range counts: it is cut at the range's edges.
+            foreach (clsBlock b in Blocks)
+            {
+                if (b.Start < DateFrom)
+                {
+                    b.Start = DateFrom;
+                }
+                if (b.End > DateTo)
+                {
+                    b.End = DateTo;
+                }
+            }
 
             Users = users;
             if (Users.Count == 0)

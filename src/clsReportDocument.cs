@@ -87,7 +87,7 @@ namespace Raltato
 						continue;
 					}
 					Rows.Add(new clsReportRow(clsReportRow.Styles.Heading, 0, d.ToLongDateString(), Time(data.GetDayTotal(u, d))));
-					foreach (clsProject p in data.GetProjects(u))
+					foreach (clsProject p in UserProjects(data, u))
 					{
 						if (AddTime(p.name, data.GetProjectDayTotal(u, p, d), 1) && Report.ShowTaskBreakdown && p.Tasks.Count > 0)
 						{
@@ -192,12 +192,29 @@ namespace Raltato
 			foreach (clsUser u in data.GetUsers())
 			{
 				Rows.Add(new clsReportRow(clsReportRow.Styles.Heading, 0, u.ToString(), Time(data.GetTotal(u))));
-				foreach (clsProject p in data.GetProjects(u))
+				foreach (clsProject p in UserProjects(data, u))
 				{
 					AddProject(data, u, p, p.name, 1);
 				}
 			}
 			Rows.Add(new clsReportRow(clsReportRow.Styles.Total, 0, "Total", Time(data.GetTotal(null))));
+		}
+
+		/// <summary>
+		/// The user's projects in the order of all the report's projects, as GenerateData sorted them.
+		/// </summary>
+		private static ArrayList UserProjects(clsReportData data, clsUser u)
+		{
+			ArrayList own = data.GetProjects(u);
+			ArrayList projects = new ArrayList();
+			foreach (clsProject p in data.GetProjects(null))
+			{
+				if (own.Contains(p))
+				{
+					projects.Add(p);
+				}
+			}
+			return projects;
 		}
 
 		#endregion

@@ -468,7 +468,7 @@ namespace Raltato
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "History View";
-			this.Load += new EventHandler(DoLoad);
+			this.Shown += new EventHandler(DoLoad);
 			this.FormClosing += new FormClosingEventHandler(DoClosing);
 			this.ResumeLayout(false);
 		}

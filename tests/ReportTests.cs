@@ -253,5 +253,40 @@ namespace Raltato.Tests
             sameTemplate.Template = t;
             Assert.Equal("Minutes", sameTemplate.TimeFormat);
         }
+            [Fact]
+        public void BlocksCrossingThePeriodsFirstAndLastMidnightCountOnlyWithinIt()
+        {
+            clsReport r = Record(clsReport.ReportTypes.TimeSheet);
+            ArrayList me = new ArrayList();
+            me.Add(clsRaltato.User);
+            clsProject alpha = (clsProject)clsRaltato.GetProjects()[0];
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
+
+            string[] rows = Generate(r, me);
+            Assert.Equal("Heading 0 " + Monday.ToLongDateString() + "|02:55", rows[1]);
+            Assert.Equal("Total 0 Total|04:55", rows[rows.Length - 1]);
+            r = Record(clsReport.ReportTypes.Project);
+            alpha = (clsProject)clsRaltato.GetProjects()[0];
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
+            Assert.Equal("Heading 0 Alpha|03:55", Generate(r, new ArrayList())[0]);
+        }
+
+        [Fact]
+        public void SortedTimeSheetAndUserReportListEachUsersProjectsAlphabetically()
+        {
+            foreach (clsReport.ReportTypes type in new clsReport.ReportTypes[] { clsReport.ReportTypes.TimeSheet, clsReport.ReportTypes.User })
+            {
+                clsReport r = Record(type);
+                r.SortProjects = true;
+                clsProject first = TestDatabase.AddProject("Aardvark");
+                // Recorded after Beta's time on the same day.
+                AddBlock(clsRaltato.User.Id, first, null, Monday.AddDays(1).AddHours(16), 30);
+
+                string rows = string.Join(",", Generate(r, new ArrayList()));
+                Assert.True(rows.IndexOf("Row 1 Aardvark") < rows.IndexOf("Row 1 Beta"), rows);
+            }
+        }
     }
 }
