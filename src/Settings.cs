@@ -122,16 +122,17 @@ namespace Raltato
             // Blocks are fetched with the user and project lists exactly as passed, before empty
             // lists are replaced below.
             Blocks = clsRaltato.GetBlocks(users, projects, DateFrom, DateTo);
-            // Only the part of a block within the range counts: it is cut at the range's edges.
+            // Only the part of a block within the range counts: it is cut at the range's edges,
+            // the first day's midnight and the midnight after the last day.
             foreach (clsBlock b in Blocks)
             {
                 if (b.Start < DateFrom)
                 {
                     b.Start = DateFrom;
                 }
-                if (b.End > DateTo)
+                if (b.End > DateTo.Date.AddDays(1))
                 {
-                    b.End = DateTo;
+                    b.End = DateTo.Date.AddDays(1);
                 }
             }
 
@@ -272,13 +273,13 @@ namespace Raltato
             foreach (clsBlock b in Blocks)
             {
                 date = b.Start.Date;
-                while (date.Date <= b.End.Date)
+                while (date < b.End)
                 {
-                    // A block crossing midnight is split per day. Because each day ends at
-                    // 23:59:59, a block from 22:00 to 02:00 the next day counts 1:59:59 plus
-                    // 2:00:00.
+                    // A block crossing midnight is split per day, each day's part ending at the
+                    // next midnight: a block from 22:00 to 02:00 the next day counts 2:00:00 plus
+                    // 2:00:00. A part ending exactly at midnight adds nothing to the next day.
                     ds = new DateTime(date.Year, date.Month, date.Day, 0, 0, 0);
-                    de = new DateTime(date.Year, date.Month, date.Day, 23, 59, 59);
+                    de = ds.AddDays(1);
                     if (DateTime.Compare(b.Start, ds) >= 0)
                     {
                         ds = b.Start;

@@ -253,24 +253,30 @@ namespace Raltato.Tests
             sameTemplate.Template = t;
             Assert.Equal("Minutes", sameTemplate.TimeFormat);
         }
-            [Fact]
+        [Fact]
         public void BlocksCrossingThePeriodsFirstAndLastMidnightCountOnlyWithinIt()
         {
             clsReport r = Record(clsReport.ReportTypes.TimeSheet);
+            r.TimeFormat = "HH:MM:SS";
             ArrayList me = new ArrayList();
             me.Add(clsRaltato.User);
             clsProject alpha = (clsProject)clsRaltato.GetProjects()[0];
             AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
+            // From 23:30 on Tuesday to 00:30 on Wednesday.
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(1).AddHours(23.5), 60);
             AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
 
             string[] rows = Generate(r, me);
-            Assert.Equal("Heading 0 " + Monday.ToLongDateString() + "|02:55", rows[1]);
-            Assert.Equal("Total 0 Total|04:55", rows[rows.Length - 1]);
+            Assert.Equal("Heading 0 " + Monday.ToLongDateString() + "|02:55:00", rows[1]);
+            Assert.Contains("Heading 0 " + Monday.AddDays(1).ToLongDateString() + "|01:30:00", rows);
+            Assert.Equal("Total 0 Total|05:55:00", rows[rows.Length - 1]);
             r = Record(clsReport.ReportTypes.Project);
+            r.TimeFormat = "HH:MM:SS";
             alpha = (clsProject)clsRaltato.GetProjects()[0];
             AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(1).AddHours(23.5), 60);
             AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
-            Assert.Equal("Heading 0 Alpha|03:55", Generate(r, new ArrayList())[0]);
+            Assert.Equal("Heading 0 Alpha|04:55:00", Generate(r, new ArrayList())[0]);
         }
 
         [Fact]
