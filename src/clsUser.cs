@@ -75,8 +75,7 @@ namespace Raltato
 
 		/// <summary>
 		/// Saves the group and rights that an administrator sets. The group decides which
-		/// projects the user may use, so the change is marked for every copy of the program,
-		/// this one too.
+		/// projects the user may use.
 		/// </summary>
 		public void SaveRights()
 		{
@@ -90,7 +89,6 @@ namespace Raltato
 				new clsDatabaseParameter("modify_client_info", this.ModifyClientInfo),
 				new clsDatabaseParameter("generate_reports", this.GenerateReports),
 				new clsDatabaseParameter("user_id", Convert.ToInt32(this.Id)));
-			clsRaltato.dbRaltato.ExecuteDatabase("UPDATE Revision SET revision=revision+1");
 		}
 
 		public override string ToString()

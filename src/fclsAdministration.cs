@@ -553,8 +553,8 @@ namespace Raltato
 					chklstUsers.SetItemChecked(chklstUsers.Items.Add(u), chosen);
 				}
 			}
-			m_loading = false;
 			DoAccessTypeChanged(null, EventArgs.Empty);
+			m_loading = false;
 		}
 
 		private void DoAccessTypeChanged(object sender, EventArgs e)
@@ -607,8 +607,8 @@ namespace Raltato
 		}
 
 		/// <summary>
-		/// Saves the groups, the changed projects' access and then the users, whose saving marks
-		/// the change for every copy of the program, so the caller's CheckForUpdate sees it too.
+		/// Saves the groups, the changed projects' access and then the users, and marks the change
+		/// for every copy of the program, so the caller's CheckForUpdate sees it too.
 		/// Without changes the window closes as cancelled.
 		/// </summary>
 		private void DoOK(object sender, EventArgs e)
@@ -645,6 +645,7 @@ namespace Raltato
 			{
 				u.SaveRights();
 			}
+			clsRaltato.dbRaltato.ExecuteDatabase("UPDATE Revision SET revision=revision+1");
 			this.DialogResult = DialogResult.OK;
 		}
 		#endregion

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Raltato;
 using Xunit;
+using static Raltato.Tests.PrivateMembers;
 
 namespace Raltato.Tests
 {
@@ -25,21 +26,6 @@ namespace Raltato.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
             clsRaltato.Settings = new clsConfig();
-        }
-
-        static T Get<T>(object form, string field) =>
-            (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-
-        static void Call(object form, string method, params object[] args)
-        {
-            try
-            {
-                form.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
         }
 
         static void Click(object form, string method) => Call(form, method, null, EventArgs.Empty);
@@ -180,6 +166,10 @@ namespace Raltato.Tests
             clsProject p = TestDatabase.AddProject("Secret");
             Assert.True(clsRaltato.Login("worker-key", "", true));
             Assert.True(clsRaltato.Login("default", "", false));
+            // Looking at a project changes nothing: OK then closes as cancelled.
+            fclsAdministration unchanged = new fclsAdministration();
+            Click(unchanged, "DoOK");
+            Assert.Equal(DialogResult.Cancel, unchanged.DialogResult);
 
             fclsAdministration f = new fclsAdministration();
             Get<TextBox>(f, "txtGroup").Text = "Design";
