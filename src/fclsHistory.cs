@@ -99,7 +99,6 @@ namespace Raltato
 
 			ApplyZoom();
 			LoadBlocks();
-			ShowProperties();
 		}
 		#endregion
 		#region Private Class Destructor
@@ -562,7 +561,7 @@ namespace Raltato
 			}
 			else
 			{
-				int i = IndexOfProject(b.Project.id);
+				int i = cboProject.Items.IndexOf(b.Project);
 				cboProject.SelectedIndex = i >= 0 ? i : cboProject.Items.Add(b.Project);
 				FillTasks(b);
 				dtpStart.Value = b.Start;
@@ -570,18 +569,6 @@ namespace Raltato
 				txtNote.Text = b.Notes;
 			}
 			m_bLoading = false;
-		}
-
-		private int IndexOfProject(int id)
-		{
-			for(int i = 0; i < cboProject.Items.Count; i++)
-			{
-				if(((clsProject)cboProject.Items[i]).id == id)
-				{
-					return i;
-				}
-			}
-			return -1;
 		}
 
 		/// <summary>

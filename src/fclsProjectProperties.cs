@@ -96,12 +96,7 @@ namespace Raltato
 			rdoChosen.Checked = access.AccessType == clsProject.AccessTypes.User;
 			foreach(clsUserGroup ug in clsUserGroup.GetUserGroups())
 			{
-				bool granted = false;
-				foreach(clsUserGroup g in access.UserGroups)
-				{
-					granted = granted || (g.Name == ug.Name && g.HasAccess);
-				}
-				lstGroups.Items.Add(ug, granted);
+				lstGroups.Items.Add(ug, access.GroupHasAccess(ug));
 			}
 			foreach(clsUser u in clsRaltato.GetUsers())
 			{
