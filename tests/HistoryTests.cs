@@ -3,20 +3,16 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
-using System.Reflection;
 using System.Windows.Forms;
 using Raltato;
 using Xunit;
+using static Raltato.Tests.PrivateMembers;
 
 namespace Raltato.Tests
 {
     public class HistoryTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         static readonly DateTime Today = DateTime.Today;
-
-        static object Get(object o, string field) { return o.GetType().GetField(field, Private).GetValue(o); }
-        static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Private).Invoke(o, args); }
 
         static int AddBlock(clsProject p, clsTask t, DateTime start, object end)
         {
@@ -36,7 +32,7 @@ namespace Raltato.Tests
             clsRaltato.Settings.HistoryView = days;
             clsRaltato.Settings.HistoryZoomLevel = 100;
             form = new fclsHistory();
-            return ((ctrlHistoryPanel)Get(form, "pnlHistory")).Grid;
+            return Get<ctrlHistoryPanel>(form, "pnlHistory").Grid;
         }
 
         static clsBlock BlockById(ctrlHistoryGrid grid, int id)
@@ -60,11 +56,11 @@ namespace Raltato.Tests
             AddBlock(p, null, Today.AddHours(9), Today.AddHours(10));
 
             fclsViewTimeTotals form = new fclsViewTimeTotals();
-            ListView lvw = (ListView)Get(form, "lvwTotals");
+            ListView lvw = Get<ListView>(form, "lvwTotals");
             Assert.Equal("02:30:00", lvw.Items[0].SubItems[1].Text);
             Assert.Equal("01:30:00", lvw.Items[1].SubItems[1].Text);
 
-            ((ctrlCalendar)Get(form, "calTotals")).SelectedDates.Add(Today.AddDays(-1));
+            Get<ctrlCalendar>(form, "calTotals").SelectedDates.Add(Today.AddDays(-1));
             Call(form, "DoSelectedDatesChanged", null, EventArgs.Empty);
             Assert.Equal("04:30:00", lvw.Items[0].SubItems[1].Text);
             Assert.Equal("    Design", lvw.Items[1].Text);
@@ -80,21 +76,21 @@ namespace Raltato.Tests
             Assert.Equal(FormStartPosition.CenterScreen, calendar.StartPosition);
             calendar.Location = new Point(40, 50);
             calendar.Size = new Size(600, 300);
-            ((ColumnHeader)Get(calendar, "colProject")).Width = 150;
+            Get<ColumnHeader>(calendar, "colProject").Width = 150;
             Call(calendar, "DoClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
             calendar = new fclsViewTimeTotals();
             Assert.Equal(new Point(40, 50), calendar.Location);
             Assert.Equal(new Size(600, 300), calendar.Size);
-            Assert.Equal(150, ((ColumnHeader)Get(calendar, "colProject")).Width);
+            Assert.Equal(150, Get<ColumnHeader>(calendar, "colProject").Width);
 
             fclsHistory form;
             OpenHistory(4, out form);
-            ((ComboBox)Get(form, "cboView")).SelectedIndex = 6;
-            ((ComboBox)Get(form, "cboZoom")).SelectedItem = "300%";
+            Get<ComboBox>(form, "cboView").SelectedIndex = 6;
+            Get<ComboBox>(form, "cboZoom").SelectedItem = "300%";
             Call(form, "DoClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
             Assert.Equal(7, clsRaltato.Settings.HistoryView);
             form = new fclsHistory();
-            ctrlHistoryGrid grid = ((ctrlHistoryPanel)Get(form, "pnlHistory")).Grid;
+            ctrlHistoryGrid grid = Get<ctrlHistoryPanel>(form, "pnlHistory").Grid;
             Assert.Equal(7, grid.Days);
             Assert.Equal(Today.AddDays(-6), grid.FirstDay);
             Assert.Equal(300, grid.HourHeight);
@@ -145,7 +141,7 @@ namespace Raltato.Tests
 
             grid.SelectedBlock = BlockById(grid, running);
             Call(form, "ShowProperties");
-            ((TextBox)Get(form, "txtNote")).Text = "call";
+            Get<TextBox>(form, "txtNote").Text = "call";
             Assert.Equal(Today.AddHours(10), Convert.ToDateTime(Row(id).Rows[0]["end_time"]));
 
             Call(form, "DoOK", null, EventArgs.Empty);
@@ -168,7 +164,7 @@ namespace Raltato.Tests
             ctrlHistoryGrid grid = OpenHistory(1, out form);
             grid.SelectedBlock = BlockById(grid, kept);
             Call(form, "ShowProperties");
-            ComboBox projects = (ComboBox)Get(form, "cboProject");
+            ComboBox projects = Get<ComboBox>(form, "cboProject");
             projects.SelectedIndex = projects.Items.IndexOf(beta);
             grid.SelectedBlock = BlockById(grid, deleted);
             Call(form, "DoDelete", null, EventArgs.Empty);

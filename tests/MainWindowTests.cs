@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Raltato;
 using Xunit;
+using static Raltato.Tests.PrivateMembers;
 
 namespace Raltato.Tests
 {
@@ -14,14 +15,9 @@ namespace Raltato.Tests
     /// </summary>
     public class MainWindowTests
     {
-        private static T Get<T>(object form, string field)
-        {
-            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         private static void Invoke(object form, string handler)
         {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            Call(form, handler, form, EventArgs.Empty);
         }
 
         private static clsProject Reload(int id)

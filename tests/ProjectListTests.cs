@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using Raltato;
 using Xunit;
+using static Raltato.Tests.PrivateMembers;
 
 namespace Raltato.Tests
 {
@@ -124,9 +125,8 @@ namespace Raltato.Tests
             fclsProjectList main = new fclsProjectList();
             clsRaltato.Projects = clsRaltato.GetProjects();
             main.PopulateProjectList(clsRaltato.Projects);
-            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-            typeof(fclsProjectList).GetMethod("OnSystemTrayMenuPopup", flags).Invoke(main, new object[] { main, EventArgs.Empty });
-            ContextMenu tray = (ContextMenu)typeof(fclsProjectList).GetField("cxtSystemTray", flags).GetValue(main);
+            Call(main, "OnSystemTrayMenuPopup", main, EventArgs.Empty);
+            ContextMenu tray = Get<ContextMenu>(main, "cxtSystemTray");
 
             MenuItem alpha = tray.MenuItems[0];
             Assert.Equal("General", alpha.MenuItems[0].Text);
@@ -136,7 +136,7 @@ namespace Raltato.Tests
             Assert.Null(clsRaltato.ActiveTask);
             Assert.Same(clsRaltato.Projects[0], clsRaltato.ActiveProject);
 
-            typeof(fclsProjectList).GetMethod("OnSystemTrayMenuPopup", flags).Invoke(main, new object[] { main, EventArgs.Empty });
+            Call(main, "OnSystemTrayMenuPopup", main, EventArgs.Empty);
             tray.MenuItems[tray.MenuItems.Count - 4].PerformClick();
             Assert.True(clsRaltato.Paused);
             tray.MenuItems[tray.MenuItems.Count - 5].PerformClick();
@@ -171,7 +171,6 @@ namespace Raltato.Tests
             TestDatabase.Open();
             Assert.True(clsRaltato.Limited);
             fclsProjectList main = new fclsProjectList();
-            System.Reflection.MethodInfo add = typeof(fclsProjectList).GetMethod("DoAddProject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             int upgrades = 0;
             // Answers each dialog that Add Project opens: the new project is hidden, the upgrade
             // notice is counted.
@@ -194,12 +193,12 @@ namespace Raltato.Tests
             Application.Idle += answer;
             try
             {
-                for (int i = 0; i < 4; i++) add.Invoke(main, new object[] { main, EventArgs.Empty });
+                for (int i = 0; i < 4; i++) Call(main, "DoAddProject", main, EventArgs.Empty);
                 Assert.Equal(1, upgrades);
                 Assert.Equal(3, clsRaltato.GetProjects().Count);
 
                 clsRaltato.DeleteProject((clsProject)clsRaltato.Projects[0]);
-                add.Invoke(main, new object[] { main, EventArgs.Empty });
+                Call(main, "DoAddProject", main, EventArgs.Empty);
                 Assert.Equal(1, upgrades);
                 Assert.Equal(3, clsRaltato.GetProjects().Count);
                 Assert.Empty(main.lvwProjects.Items);

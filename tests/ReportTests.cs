@@ -253,6 +253,19 @@ namespace Raltato.Tests
             sameTemplate.Template = t;
             Assert.Equal("Minutes", sameTemplate.TimeFormat);
         }
+
+        /// <summary>
+        /// Alpha's time across a midnight: into the period's first day, from Tuesday into
+        /// Wednesday, and out of its last day.
+        /// </summary>
+        static void AddMidnightBlocks()
+        {
+            clsProject alpha = (clsProject)clsRaltato.GetProjects()[0];
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(1).AddHours(23.5), 60);
+            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
+        }
+
         [Fact]
         public void BlocksCrossingThePeriodsFirstAndLastMidnightCountOnlyWithinIt()
         {
@@ -260,11 +273,7 @@ namespace Raltato.Tests
             r.TimeFormat = "HH:MM:SS";
             ArrayList me = new ArrayList();
             me.Add(clsRaltato.User);
-            clsProject alpha = (clsProject)clsRaltato.GetProjects()[0];
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
-            // From 23:30 on Tuesday to 00:30 on Wednesday.
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(1).AddHours(23.5), 60);
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
+            AddMidnightBlocks();
 
             string[] rows = Generate(r, me);
             Assert.Equal("Heading 0 " + Monday.ToLongDateString() + "|02:55:00", rows[1]);
@@ -272,10 +281,7 @@ namespace Raltato.Tests
             Assert.Equal("Total 0 Total|05:55:00", rows[rows.Length - 1]);
             r = Record(clsReport.ReportTypes.Project);
             r.TimeFormat = "HH:MM:SS";
-            alpha = (clsProject)clsRaltato.GetProjects()[0];
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddHours(-1), 120);
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(1).AddHours(23.5), 60);
-            AddBlock(clsRaltato.User.Id, alpha, null, Monday.AddDays(7).AddHours(-1), 120);
+            AddMidnightBlocks();
             Assert.Equal("Heading 0 Alpha|04:55:00", Generate(r, new ArrayList())[0]);
         }
 
