@@ -765,33 +765,8 @@ namespace Raltato
 			{
 				ctrlToolBarButton button = (ctrlToolBarButton)chklstButtons.Items[i];
 				button.Order = chklstButtons.GetItemChecked(i) ? i + 1 : -(i + 1);
-				switch(button.Name)
-				{
-					case "tlbtnStart":
-						clsRaltato.Settings.StartButtonPosition = button.Order;
-						break;
-					case "tlbtnPause":
-						clsRaltato.Settings.PauseButtonPosition = button.Order;
-						break;
-					case "tlbtnStop":
-						clsRaltato.Settings.StopButtonPosition = button.Order;
-						break;
-					case "tlbtnProject":
-						clsRaltato.Settings.ProjectButtonPosition = button.Order;
-						break;
-					case "tlbtnTask":
-						clsRaltato.Settings.TaskButtonPosition = button.Order;
-						break;
-					case "tlbtnCalendar":
-						clsRaltato.Settings.CalendarButtonPosition = button.Order;
-						break;
-					case "tlbtnHistory":
-						clsRaltato.Settings.HistoryButtonPosition = button.Order;
-						break;
-					case "tlbtnNote":
-						clsRaltato.Settings.NoteButtonPosition = button.Order;
-						break;
-				}
+				// Each button's setting is named after the button: tlbtnStart is kept in StartButtonPosition.
+				clsRaltato.Settings[button.Name.Substring("tlbtn".Length) + "ButtonPosition"] = button.Order;
 			}
 			if(ctrlToolBarButton.ToolBarButtons != null)
 			{
