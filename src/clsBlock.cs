@@ -40,6 +40,20 @@ namespace Raltato
 			get { return this.Project.ReportColor; }
 		}
 
+		#region Public Methods
+
+		/// <summary>
+		/// The block's part of the time from from to to, or zero when it has none.
+		/// </summary>
+		public TimeSpan TimeWithin(DateTime from, DateTime to)
+		{
+			DateTime start = this.Start > from ? this.Start : from;
+			DateTime end = this.End < to ? this.End : to;
+			return end > start ? end - start : TimeSpan.Zero;
+		}
+
+		#endregion
+
 		#region Database Methods
 
 		/// <summary>

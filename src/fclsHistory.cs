@@ -514,16 +514,15 @@ namespace Raltato
 			Hashtable times = new Hashtable();
 			foreach(clsBlock b in m_alBlocks)
 			{
-				DateTime start = b.Start > from ? b.Start : from;
-				DateTime end = b.End < to ? b.End : to;
-				if(end > start)
+				TimeSpan time = b.TimeWithin(from, to);
+				if(time > TimeSpan.Zero)
 				{
 					if(times.ContainsKey(b.Project.id) == false)
 					{
 						projects.Add(b.Project);
 						times[b.Project.id] = TimeSpan.Zero;
 					}
-					times[b.Project.id] = (TimeSpan)times[b.Project.id] + (end - start);
+					times[b.Project.id] = (TimeSpan)times[b.Project.id] + time;
 				}
 			}
 

@@ -165,15 +165,11 @@ namespace Raltato
 				{
 					foreach(DateTime d in calTotals.SelectedDates)
 					{
-						DateTime start = b.Start > d ? b.Start : d;
-						DateTime end = b.End < d.AddDays(1) ? b.End : d.AddDays(1);
-						if(end > start)
+						TimeSpan time = b.TimeWithin(d, d.AddDays(1));
+						AddTime(times, "p" + b.Project.id, time);
+						if(b.Task != null)
 						{
-							AddTime(times, "p" + b.Project.id, end - start);
-							if(b.Task != null)
-							{
-								AddTime(times, "t" + b.Task.Id, end - start);
-							}
+							AddTime(times, "t" + b.Task.Id, time);
 						}
 					}
 				}
