@@ -16,10 +16,7 @@ namespace Raltato.Tests
 
         static int AddBlock(clsProject p, clsTask t, DateTime start, object end)
         {
-            return clsRaltato.dbRaltato.InsertDatabase(
-                "INSERT INTO Blocks (user_id, project_id, task_id, start_time, end_time) VALUES (@u, @p, @t, @s, @e)", "block_id",
-                new clsDatabaseParameter("u", Convert.ToInt32(clsRaltato.User.Id)), new clsDatabaseParameter("p", p.id),
-                new clsDatabaseParameter("t", t == null ? 0 : t.Id), new clsDatabaseParameter("s", start), new clsDatabaseParameter("e", end));
+            return TestDatabase.AddBlock(clsRaltato.User.Id, p, t, start, end);
         }
 
         static DataTable Row(int id)

@@ -16,13 +16,7 @@ namespace Raltato.Tests
 
         static void AddBlock(string userId, clsProject p, clsTask t, DateTime start, int minutes)
         {
-            clsRaltato.dbRaltato.ExecuteDatabase(
-                "INSERT INTO Blocks (user_id, project_id, task_id, start_time, end_time) VALUES (@user_id, @project_id, @task_id, @start_time, @end_time)",
-                new clsDatabaseParameter("user_id", Convert.ToInt32(userId)),
-                new clsDatabaseParameter("project_id", p.id),
-                new clsDatabaseParameter("task_id", t == null ? 0 : t.Id),
-                new clsDatabaseParameter("start_time", start),
-                new clsDatabaseParameter("end_time", start.AddMinutes(minutes)));
+            TestDatabase.AddBlock(userId, p, t, start, start.AddMinutes(minutes));
         }
 
         /// <summary>

@@ -45,5 +45,16 @@ namespace Raltato.Tests
             }
             return p;
         }
+
+        /// <summary>
+        /// Stores a block of the user; a null end leaves it running.
+        /// </summary>
+        public static int AddBlock(string userId, clsProject p, clsTask t, DateTime start, object end)
+        {
+            return clsRaltato.dbRaltato.InsertDatabase(
+                "INSERT INTO Blocks (user_id, project_id, task_id, start_time, end_time) VALUES (@u, @p, @t, @s, @e)", "block_id",
+                new clsDatabaseParameter("u", Convert.ToInt32(userId)), new clsDatabaseParameter("p", p.id),
+                new clsDatabaseParameter("t", t == null ? 0 : t.Id), new clsDatabaseParameter("s", start), new clsDatabaseParameter("e", end));
+        }
     }
 }
