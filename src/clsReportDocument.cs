@@ -82,11 +82,12 @@ namespace Raltato
 				Rows.Add(new clsReportRow(clsReportRow.Styles.Heading, 0, u.ToString()));
 				for (DateTime d = from.Date; d <= to.Date; d = d.AddDays(1))
 				{
-					if (data.GetDayTotal(u, d).Ticks == 0 && Report.ShowZeroCounts == false)
+					TimeSpan day = data.GetDayTotal(u, d);
+					if (day.Ticks == 0 && Report.ShowZeroCounts == false)
 					{
 						continue;
 					}
-					Rows.Add(new clsReportRow(clsReportRow.Styles.Heading, 0, d.ToLongDateString(), Time(data.GetDayTotal(u, d))));
+					Rows.Add(new clsReportRow(clsReportRow.Styles.Heading, 0, d.ToLongDateString(), Time(day)));
 					foreach (clsProject p in UserProjects(data, u))
 					{
 						if (AddTime(p.name, data.GetProjectDayTotal(u, p, d), 1) && Report.ShowTaskBreakdown && p.Tasks.Count > 0)
