@@ -267,8 +267,6 @@ namespace Raltato
 
             // Empezar a calcular los totales
             DateTime date;
-            DateTime ds;
-            DateTime de;
             TimeSpan block;
             foreach (clsBlock b in Blocks)
             {
@@ -278,17 +276,7 @@ namespace Raltato
                     // A block crossing midnight is split per day, each day's part ending at the
                     // next midnight: a block from 22:00 to 02:00 the next day counts 2:00:00 plus
                     // 2:00:00. A part ending exactly at midnight adds nothing to the next day.
-                    ds = new DateTime(date.Year, date.Month, date.Day, 0, 0, 0);
-                    de = ds.AddDays(1);
-                    if (DateTime.Compare(b.Start, ds) >= 0)
-                    {
-                        ds = b.Start;
-                    }
-                    if (DateTime.Compare(b.End, de) < 0)
-                    {
-                        de = b.End;
-                    }
-                    block = de - ds;
+                    block = b.TimeWithin(date, date.AddDays(1));
                     // The key must match one created above. Unboxing a missing entry throws, so
                     // every block's user, project and task must be in the lists used to build the
                     // keys.
