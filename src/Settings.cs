@@ -124,15 +124,16 @@ namespace Raltato
             Blocks = clsRaltato.GetBlocks(users, projects, DateFrom, DateTo);
             // Only the part of a block within the range counts: it is cut at the range's edges,
             // the first day's midnight and the midnight after the last day.
+            DateTime rangeEnd = DateTo.Date.AddDays(1);
             foreach (clsBlock b in Blocks)
             {
                 if (b.Start < DateFrom)
                 {
                     b.Start = DateFrom;
                 }
-                if (b.End > DateTo.Date.AddDays(1))
+                if (b.End > rangeEnd)
                 {
-                    b.End = DateTo.Date.AddDays(1);
+                    b.End = rangeEnd;
                 }
             }
 
