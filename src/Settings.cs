@@ -226,15 +226,23 @@ namespace Raltato
             if (ReportType == clsReport.ReportTypes.Project || ReportType == clsReport.ReportTypes.User)
             {
                 // For project and user reports, the range becomes the first block's start day
-                // through the last block's end day, the day before when it ends at midnight, as a
-                // block cut at the midnight after the period does. This relies on Blocks being in
-                // chronological order. With no blocks, the range is today only.
+                // (Blocks come ordered by start) through the latest day any block ends on, the day
+                // before when it ends at midnight, as a block cut at the midnight after the period
+                // does: another user's block may start later and end sooner. With no blocks, the
+                // range is today only.
                 DateFrom = DateTime.Now.Date;
                 DateTo = DateTime.Now.Date;
                 if (Blocks.Count > 0)
                 {
                     DateFrom = ((clsBlock)Blocks[0]).Start.Date;
-                    DateTo = ((clsBlock)Blocks[Blocks.Count - 1]).End.AddTicks(-1).Date;
+                    DateTo = DateFrom;
+                    foreach (clsBlock b in Blocks)
+                    {
+                        if (b.End.AddTicks(-1).Date > DateTo)
+                        {
+                            DateTo = b.End.AddTicks(-1).Date;
+                        }
+                    }
                 }
             }
 

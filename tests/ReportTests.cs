@@ -157,6 +157,16 @@ namespace Raltato.Tests
         }
 
         [Fact]
+        public void ProjectReportRunsToTheLastDayAnyBlockEndsOn()
+        {
+            clsReport r = Record(clsReport.ReportTypes.Project);
+            // Into Wednesday, starting before the second user's last block on Tuesday.
+            AddBlock(clsRaltato.User.Id, (clsProject)clsRaltato.GetProjects()[0], null, Monday.AddDays(1).AddHours(13), 720);
+
+            Assert.Equal("Heading 0 Alpha|13:55", Generate(r, new ArrayList())[0]);
+        }
+
+        [Fact]
         public void UserReportGivesEachUsersTimePerProjectRounded()
         {
             clsReport r = Record(clsReport.ReportTypes.User);
