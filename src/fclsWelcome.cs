@@ -628,6 +628,14 @@ namespace Raltato
                     txtFirstName.Text = clsRaltato.User.FirstName;
                     txtLastName.Text = clsRaltato.User.LastName;
                 }
+                else
+                {
+                    butCancel.Enabled = true;
+                    butBack.Enabled = true;
+                    butNext.Enabled = true;
+
+                    MessageBox.Show( "Error connecting to database.", "Raltato", MessageBoxButtons.OK, MessageBoxIcon.Error );
+                }
             }
         }
 

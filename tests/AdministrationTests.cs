@@ -256,5 +256,40 @@ namespace Raltato.Tests
                 clsRaltato.Settings.LicenseKey = "";
             }
         }
+
+        [Fact]
+        public void WizardCanBeLeftWhenTheInstalledServerDoesNotLogIn()
+        {
+            // The installation succeeds, but the database it opens has no user with this key.
+            TestDatabase.Open();
+            clsRaltato.Settings.LicenseKey = "TEST-" + Guid.NewGuid().ToString("N");
+            fclsWelcome w = new fclsWelcome();
+            w.Show();
+            // Closes the firewall warning and any other message, as the user does.
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) f.Close(); };
+            closer.Start();
+            try
+            {
+                // Where OnNext leaves the wizard while the installation runs.
+                Get<Panel>(w, "pnlLicenseKey").Visible = false;
+                Get<Panel>(w, "pnlProfessional").Visible = true;
+                Get<RadioButton>(w, "rdoServer").Checked = true;
+                foreach (string button in new[] { "butBack", "butNext", "butCancel" })
+                    Get<Button>(w, button).Enabled = false;
+                w.GetType().GetField("dlgWait", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, new fclsWait("Installing..."));
+                w.GetType().GetField("installationResult", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, true);
+                Call(w, "OnSQLServerInstallationComplete", null, new RunWorkerCompletedEventArgs(null, null, false));
+
+                Assert.True(Get<Button>(w, "butBack").Enabled);
+                Assert.True(Get<Button>(w, "butCancel").Enabled);
+            }
+            finally
+            {
+                closer.Dispose();
+                w.Dispose();
+                clsRaltato.Settings.LicenseKey = "";
+            }
+        }
     }
 }
