@@ -465,6 +465,7 @@ namespace Raltato
 
                     dlgWait = new fclsWait( "Installing SQL Server Express. This may take several minutes..." );
                     dlgWait.ShowDialog();
+                    dlgWait.Dispose();
                 }
                 else if ( rdoClient.Checked == true )
                 {
@@ -480,6 +481,7 @@ namespace Raltato
 
                     dlgWait = new fclsWait( "Searching network..." );
                     dlgWait.ShowDialog();
+                    dlgWait.Dispose();
                 }
                 else
                 {
@@ -735,15 +737,13 @@ namespace Raltato
         // Custom paint.
         protected override void OnPaint( PaintEventArgs e )
         {
-            using ( Graphics gr = e.Graphics )
-            {
-                // The two-tone lines give an etched separator just under the 57-pixel banner and
-                // just above the buttons at y 327.
-                gr.DrawLine( SystemPens.ControlDark, 0, 57, 503, 57 );
-                gr.DrawLine( SystemPens.ControlLightLight, 0, 58, 503, 58 );
-                gr.DrawLine( SystemPens.ControlDark, 14, 314, 486, 314 );
-                gr.DrawLine( SystemPens.ControlLightLight, 14, 315, 486, 315 );
-            }
+            Graphics gr = e.Graphics;
+            // The two-tone lines give an etched separator just under the 57-pixel banner and
+            // just above the buttons at y 327.
+            gr.DrawLine( SystemPens.ControlDark, 0, 57, 503, 57 );
+            gr.DrawLine( SystemPens.ControlLightLight, 0, 58, 503, 58 );
+            gr.DrawLine( SystemPens.ControlDark, 14, 314, 486, 314 );
+            gr.DrawLine( SystemPens.ControlLightLight, 14, 315, 486, 315 );
 
             base.OnPaint( e );
         }
