@@ -71,7 +71,7 @@ namespace Raltato
                 Microsoft.Win32.RegistryKey serverRoot = Microsoft.Win32.Registry.LocalMachine;
                 // OpenSubKey returns null when the instance is not installed; the GetValue call
                 // below then throws inside the try and the method returns false.
-                Microsoft.Win32.RegistryKey serverKey = serverRoot.OpenSubKey("Software\\Microsoft\\Microsoft SQL Server\\RALTATO\\Setup");
+                using (Microsoft.Win32.RegistryKey serverKey = serverRoot.OpenSubKey("Software\\Microsoft\\Microsoft SQL Server\\RALTATO\\Setup"))
                 if (serverKey.GetValue("SQLPath") != null)
                 {
                     // If the variable is undefined, ExpandEnvironmentVariables returns the text

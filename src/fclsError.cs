@@ -120,11 +120,8 @@ namespace Raltato
 		#region  Support Routines
 		private void OnPaint(object sender, PaintEventArgs e)
 		{
-			using(Graphics graph = e.Graphics)
-			{
-				// Drawn in the margin left of the label, which starts at x 60.
-				graph.DrawIcon(SystemIcons.Error, 11, 16);
-			}
+			// Drawn in the margin left of the label, which starts at x 60.
+			e.Graphics.DrawIcon(SystemIcons.Error, 11, 16);
 		}
 		/// <summary>
 		/// Percent-escapes reserved and unsafe ASCII characters; all other characters pass through

@@ -80,6 +80,7 @@ namespace Raltato
 			this.Controls.Add(this.webBrowser1);
 			this.Icon = (global::System.Drawing.Icon) resources.GetObject("$this.Icon");
 			this.Name = "fclsHelp";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "Raltato Help";
 			this.ResumeLayout(false);
 		}
