@@ -100,6 +100,7 @@ namespace Raltato
 				// shows in it.
 				cboFontFace.Items.Add(f.Name);
 			}
+			fonts.Dispose();
 
 			//
 			// Populate taxes
@@ -821,7 +822,7 @@ namespace Raltato
 		{
 			if (chklstAdditionalCharges.SelectedItem != null)
 			{
-				((clsCharge)chklstAdditionalCharges.SelectedItem).Included 
+				((clsCharge)chklstAdditionalCharges.Items[e.Index]).Included 
 					= e.NewValue == CheckState.Checked;
 			}
 		}

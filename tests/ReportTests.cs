@@ -258,6 +258,44 @@ namespace Raltato.Tests
             Assert.Equal("Minutes", sameTemplate.TimeFormat);
         }
 
+        [Fact]
+        public void AddingAChargeInConfigurationLeavesTheSelectedChargeAsItWas()
+        {
+            clsReport r = Record(clsReport.ReportTypes.Invoice);
+            clsCharge discount = new clsCharge();
+            discount.Name = "Discount";
+            discount.Included = false;
+            r.Taxes.Add(discount);
+            fclsReportConfiguration f = new fclsReportConfiguration(r);
+            ((CheckedListBox)f.Controls.Find("chklstAdditionalCharges", true)[0]).SelectedIndex = 0;
+            // Fills in the new charge, included as a new charge is, and closes it with OK.
+            EventHandler answer = delegate
+            {
+                foreach (Form d in new ArrayList(Application.OpenForms))
+                {
+                    if (d is fclsAdditionalCharge)
+                    {
+                        d.Controls.Find("txtName", true)[0].Text = "Fee";
+                        d.Controls.Find("txtAmount", true)[0].Text = "5";
+                        ((Button)d.Controls.Find("butOK", true)[0]).PerformClick();
+                    }
+                }
+            };
+            Application.Idle += answer;
+            try
+            {
+                PrivateMembers.Call(f, "DoAddNewCharge", f, EventArgs.Empty);
+            }
+            finally
+            {
+                Application.Idle -= answer;
+            }
+            f.Dispose();
+
+            Assert.Equal(2, r.Taxes.Count);
+            Assert.False(discount.Included);
+        }
+
         /// <summary>
         /// Alpha's time across a midnight: into the period's first day, from Tuesday into
         /// Wednesday, and out of its last day.
