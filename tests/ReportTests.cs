@@ -88,7 +88,8 @@ namespace Raltato.Tests
                 orders[i] = t.Order;
                 labels[i] = t.Type + " " + t.Label;
             }
-            // The Report menu's order: the templates sorted by their Order text (TemplateComparer).
+            // The Report menu's order: the templates sorted by their Order (TemplateComparer), one
+            // digit each here.
             Array.Sort(orders, labels, StringComparer.CurrentCulture);
 
             Assert.Equal(new string[] { "TimeSheet Time Sheet", "Invoice Invoice", "Project Project Report", "User User Report" }, labels);
