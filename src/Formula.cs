@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 
 namespace Raltato
 {
@@ -16,11 +17,11 @@ namespace Raltato
         // precedence levels of operators
         private static int Priority(string st) 
         {
-            switch (st) 
+            switch (st.ToUpper()) 
             {
                 case "^":
-                    // Only these have a rank. Comparison and logic operators fall to 0, so they
-                    // bind loosest.
+                    // Comparison operators fall to 0; AND binds looser than them and OR loosest,
+                    // so "1=1 AND 2=2" compares first.
                     return 3;
                 case "*":
                 case "/":
@@ -30,6 +31,12 @@ namespace Raltato
                 case "+":
                 case "-":
                     return 1;
+                case "AND":
+                case "&":
+                    return -1;
+                case "OR":
+                case "|":
+                    return -2;
                 default:
                     return 0;
             }
@@ -58,7 +65,7 @@ namespace Raltato
             }
 
             // Starts at 1 because the opening bracket has already been consumed. Nested brackets
-            // are only counted, so "Max(1,(2))" passes "(2)" as text to Evaluate.
+            // are counted and kept, so "Max(1,(2))" passes "(2)" as text to Evaluate.
             int BracketCount = 1;
             position++;
 
@@ -70,17 +77,22 @@ namespace Raltato
                 if(infix[position] == '(')
                 {
                     BracketCount++;
+                    Param += infix[position];
                 }
                 else if(infix[position] == ')')
                 {
                     // The closing bracket that brings the count to 0 is not appended to Param. The
                     // loop then stops with position one past it.
                     BracketCount--;
+                    if(BracketCount > 0)
+                    {
+                        Param += infix[position];
+                    }
                 }
-                else if(infix[position] == ',')
+                else if(infix[position] == ',' && BracketCount == 1)
                 {
-                    // A comma splits arguments at any bracket depth, so a comma inside a nested
-                    // call also ends the current argument.
+                    // A comma splits arguments only at the call's own depth, so a nested call
+                    // keeps its arguments.
                     ParameterValue = Evaluate(Param); 
                     Parameters.Add(ParameterValue);
 
@@ -99,10 +111,13 @@ namespace Raltato
                 throw new InvalidExpressionException("Error evaluating function. Closing bracket expected.");
             }
 
-            // The last argument is always evaluated, so "Max()" yields one argument, the result of
-            // Evaluate on empty text, rather than zero arguments.
-            ParameterValue = Evaluate(Param);
-            Parameters.Add(ParameterValue);
+            // The last argument is evaluated unless the list is empty, so "Max()" yields zero
+            // arguments.
+            if(Parameters.Count > 0 || Param.Trim() != "")
+            {
+                ParameterValue = Evaluate(Param);
+                Parameters.Add(ParameterValue);
+            }
 
             return Parameters;
 
@@ -197,10 +212,10 @@ namespace Raltato
                         token.Type = Token.TokenTypes.Empty;
 
                         int j=i;
-                        // An operator or name runs until a digit, whitespace or bracket. "a-1" is
-                        // read as the single word "a-", and a leading "-5" gives the operator "-"
-                        // followed by 5.
-                        for(; j < infix.Length && !Char.IsDigit(infix, j) && !Char.IsWhiteSpace(infix, j) && infix[j]!='(' && infix[j]!=')'; j++) 
+                        // An operator or name runs until a digit, whitespace, bracket, quote, dot or
+                        // a change between letters and symbols. "1+Floor(2)" is read as "1", "+"
+                        // and "Floor", and a leading "-5" gives the operator "-" followed by 5.
+                        for(; j < infix.Length && !Char.IsDigit(infix, j) && !Char.IsWhiteSpace(infix, j) && infix[j]!='(' && infix[j]!=')' && infix[j]!='\'' && infix[j]!='"' && infix[j]!='.' && Char.IsLetter(infix, j) == Char.IsLetter(infix, i); j++) 
                         {
                             token.Value += infix[j];
                         }
@@ -277,7 +292,7 @@ namespace Raltato
                                     token.Type = Token.TokenTypes.Number;
                                     // The argument goes through float, so precision is limited to
                                     // single precision. For example, Floor(2.7) gives "2".
-                                    token.Value = Math.Floor(float.Parse((string)Parameters[0])).ToString();
+                                    token.Value = Math.Floor(float.Parse((string)Parameters[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
 
                                     break;
@@ -290,7 +305,7 @@ namespace Raltato
                                         throw new InvalidExpressionException("Ceiling function requires 1 parameter.");
                                     }
                                     token.Type = Token.TokenTypes.Number;
-                                    token.Value = Math.Ceiling(float.Parse((string)Parameters[0])).ToString();
+                                    token.Value = Math.Ceiling(float.Parse((string)Parameters[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
 
                                     break;
@@ -306,7 +321,7 @@ namespace Raltato
                                     token.Type = Token.TokenTypes.Number;
                                     // Math.Round on a float uses banker's rounding: Round(2.5)
                                     // gives "2" and Round(3.5) gives "4".
-                                    token.Value = Math.Round(float.Parse((string)Parameters[0])).ToString();
+                                    token.Value = Math.Round(float.Parse((string)Parameters[0], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
 
                                     break;
@@ -319,19 +334,19 @@ namespace Raltato
                                         throw new InvalidExpressionException("Max function requires at least 1 parameter.");
                                     }
 
-                                    float max = float.Parse((string)Parameters[0]);
+                                    float max = float.Parse((string)Parameters[0], CultureInfo.InvariantCulture);
                                     for(int x=1; x<Parameters.Count; x++)
                                     {
                                         // Each argument is parsed twice when it wins. An argument
                                         // that does not parse as a float throws FormatException.
-                                        if(float.Parse((string)Parameters[x]) > max)
+                                        if(float.Parse((string)Parameters[x], CultureInfo.InvariantCulture) > max)
                                         {
-                                            max = float.Parse((string)Parameters[x]);
+                                            max = float.Parse((string)Parameters[x], CultureInfo.InvariantCulture);
                                         }
                                     }
 
                                     token.Type = Token.TokenTypes.Number;
-                                    token.Value = max.ToString();
+                                    token.Value = max.ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
                                     break;
 
@@ -343,17 +358,17 @@ namespace Raltato
                                         throw new InvalidExpressionException("Min function requires at least 1 parameter.");
                                     }
 
-                                    float min = float.Parse((string)Parameters[0]);
+                                    float min = float.Parse((string)Parameters[0], CultureInfo.InvariantCulture);
                                     for(int x=1; x<Parameters.Count; x++)
                                     {
-                                        if(float.Parse((string)Parameters[x]) < min)
+                                        if(float.Parse((string)Parameters[x], CultureInfo.InvariantCulture) < min)
                                         {
-                                            min = float.Parse((string)Parameters[x]);
+                                            min = float.Parse((string)Parameters[x], CultureInfo.InvariantCulture);
                                         }
                                     }
 
                                     token.Type = Token.TokenTypes.Number;
-                                    token.Value = min.ToString();
+                                    token.Value = min.ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
                                     break;
 
@@ -369,10 +384,10 @@ namespace Raltato
                                     // decimal, so the decimal result keeps float rounding. A
                                     // divisor of 0 makes decimal.Remainder throw
                                     // DivideByZeroException.
-                                    decimal dividend = new decimal(float.Parse((string)Parameters[0]));
-                                    decimal divisor = new decimal(float.Parse((string)Parameters[1]));
+                                    decimal dividend = new decimal(float.Parse((string)Parameters[0], CultureInfo.InvariantCulture));
+                                    decimal divisor = new decimal(float.Parse((string)Parameters[1], CultureInfo.InvariantCulture));
                                     token.Type = Token.TokenTypes.Number;
-                                    token.Value = decimal.Remainder(dividend, divisor).ToString();
+                                    token.Value = decimal.Remainder(dividend, divisor).ToString(CultureInfo.InvariantCulture);
                                     Tokens.Add(token);
                                     break;
                             }
@@ -500,7 +515,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) + float.Parse(rightValue.Value) );
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value, CultureInfo.InvariantCulture) + float.Parse(rightValue.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture );
                                 }
                                 else
                                 {
@@ -515,7 +530,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) - float.Parse(rightValue.Value) );
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value, CultureInfo.InvariantCulture) - float.Parse(rightValue.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture );
                                 }
                                 else
                                 {
@@ -528,7 +543,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) * float.Parse(rightValue.Value) );
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value, CultureInfo.InvariantCulture) * float.Parse(rightValue.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture );
                                 }
                                 else
                                 {
@@ -539,7 +554,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) / float.Parse(rightValue.Value) );
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value, CultureInfo.InvariantCulture) / float.Parse(rightValue.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture );
                                 }
                                 else
                                 {
@@ -550,7 +565,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString(System.Math.Pow(double.Parse(leftValue.Value), double.Parse(rightValue.Value)));
+                                    Result.Value = System.Convert.ToString(System.Math.Pow(double.Parse(leftValue.Value, CultureInfo.InvariantCulture), double.Parse(rightValue.Value, CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {
@@ -561,9 +576,9 @@ namespace Raltato
                             case "==":
                             case "EQ":
                                 Result.Type = Token.TokenTypes.Number;
-                                // Equality compares the raw text, so 1 = 1.0 gives "0" even though
-                                // both are numbers.
-                                if(leftValue.Value == rightValue.Value)
+                                // Two numbers compare by value, so 1 = 1.0 gives "1"; anything else
+                                // compares as text.
+                                if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number ? float.Parse(leftValue.Value, CultureInfo.InvariantCulture) == float.Parse(rightValue.Value, CultureInfo.InvariantCulture) : leftValue.Value == rightValue.Value)
                                 {
                                     Result.Value = "1";
                                 }
@@ -576,7 +591,7 @@ namespace Raltato
                             case "NEQ":
                             case "NE":
                                 Result.Type = Token.TokenTypes.Number;
-                                if(leftValue.Value != rightValue.Value)
+                                if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number ? float.Parse(leftValue.Value, CultureInfo.InvariantCulture) != float.Parse(rightValue.Value, CultureInfo.InvariantCulture) : leftValue.Value != rightValue.Value)
                                 {
                                     Result.Value = "1";
                                 }
@@ -590,7 +605,7 @@ namespace Raltato
                                 Result.Type = Token.TokenTypes.Number;
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
-                                    if(float.Parse(leftValue.Value) < float.Parse(rightValue.Value))
+                                    if(float.Parse(leftValue.Value, CultureInfo.InvariantCulture) < float.Parse(rightValue.Value, CultureInfo.InvariantCulture))
                                     {
                                         Result.Value = "1";
                                     }
@@ -618,7 +633,7 @@ namespace Raltato
                                 Result.Type = Token.TokenTypes.Number;
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
-                                    if(float.Parse(leftValue.Value) > float.Parse(rightValue.Value))
+                                    if(float.Parse(leftValue.Value, CultureInfo.InvariantCulture) > float.Parse(rightValue.Value, CultureInfo.InvariantCulture))
                                     {
                                         Result.Value = "1";
                                     }
@@ -644,7 +659,7 @@ namespace Raltato
                                 Result.Type = Token.TokenTypes.Number;
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
-                                    if(float.Parse(leftValue.Value) <= float.Parse(rightValue.Value))
+                                    if(float.Parse(leftValue.Value, CultureInfo.InvariantCulture) <= float.Parse(rightValue.Value, CultureInfo.InvariantCulture))
                                     {
                                         Result.Value = "1";
                                     }
@@ -670,7 +685,7 @@ namespace Raltato
                                 Result.Type = Token.TokenTypes.Number;
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
-                                    if(float.Parse(leftValue.Value) >= float.Parse(rightValue.Value))
+                                    if(float.Parse(leftValue.Value, CultureInfo.InvariantCulture) >= float.Parse(rightValue.Value, CultureInfo.InvariantCulture))
                                     {
                                         Result.Value = "1";
                                     }
@@ -722,7 +737,7 @@ namespace Raltato
                                 if(leftValue.Type == Token.TokenTypes.Number && rightValue.Type == Token.TokenTypes.Number)
                                 {
                                     Result.Type = Token.TokenTypes.Number;
-                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value) % float.Parse(rightValue.Value) );
+                                    Result.Value = System.Convert.ToString( float.Parse(leftValue.Value, CultureInfo.InvariantCulture) % float.Parse(rightValue.Value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture );
                                 }
                                 else
                                 {
