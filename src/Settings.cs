@@ -8,7 +8,7 @@ namespace Raltato
     {
         [System.Runtime.InteropServices.DllImport("User32.dll")]
         public  static extern bool LockWorkStation();
-        [System.Runtime.InteropServices.DllImport("User32.dll")]
+        [System.Runtime.InteropServices.DllImport("User32.dll", SetLastError = true)]
         private static extern bool GetLastInputInfo(ref LASTINPUTINFO plii);
         [System.Runtime.InteropServices.DllImport("Kernel32.dll")]
         private static extern uint GetLastError();
@@ -37,7 +37,7 @@ namespace Raltato
             if (!GetLastInputInfo(ref lastInPut))
             {
                 // The exception message carries only the numeric Win32 error code.
-                throw new Exception(GetLastError().ToString());
+                throw new Exception(System.Runtime.InteropServices.Marshal.GetLastWin32Error().ToString());
             }
             else
             {
