@@ -1646,8 +1646,13 @@ namespace Raltato
 
 		private void DoClients(object sender, System.EventArgs e)
 		{
-			fclsManageClients clsManageClients = new fclsManageClients();
-			clsManageClients.ShowDialog();
+			// This repeats the test OnFileMenuPopup uses, so the client list opens only for a user
+			// who may change client details, however this handler is reached.
+			if(clsRaltato.User.Administrator || clsRaltato.User.ModifyClientInfo)
+			{
+				fclsManageClients clsManageClients = new fclsManageClients();
+				clsManageClients.ShowDialog();
+			}
 		}
 
 		/// <summary>
@@ -1894,6 +1899,11 @@ namespace Raltato
 				this.mnuProjectsSelect.Enabled = false;
 				this.mnuProjectsSetInactive.Enabled = true;
 				this.mnuProjectsDelete.Enabled = true;
+				// As for one row, Delete needs the right to modify each selected project and task.
+				foreach(System.Windows.Forms.ListViewItem lvi in this.lvwProjects.SelectedItems)
+				{
+					this.mnuProjectsDelete.Enabled = this.mnuProjectsDelete.Enabled && (lvi.Tag is clsTask ? clsRaltato.User.ModifyTasks : clsRaltato.User.ModifyProjects);
+				}
 				this.mnuProjectsRename.Enabled = false;
 				this.mnuProjectAddTask.Enabled = false;
 				this.mnuProjectsProperties.Text = "&Properties...";
@@ -1964,18 +1974,25 @@ namespace Raltato
 				// Stays true only when no task row is selected, so that Hide is offered for
 				// several rows only when all of them are projects.
 				bool general = true;
+				// As for one row, Delete is offered only when the user may modify each selected
+				// project and each selected task.
+				bool modify = true;
 				for(int i = 0; i < this.lvwProjects.SelectedItems.Count; i++)
 				{
 					if(this.lvwProjects.SelectedItems[i].Tag is clsTask)
 					{
 						general = false;
 					}
+					modify = modify && (this.lvwProjects.SelectedItems[i].Tag is clsTask ? clsRaltato.User.ModifyTasks : clsRaltato.User.ModifyProjects);
 				}
 				if(general)
 				{
 					this.cxtProject.MenuItems.Add(mnuContextInactive);
 				}
-				this.cxtProject.MenuItems.Add(mnuContextDelete);
+				if(modify)
+				{
+					this.cxtProject.MenuItems.Add(mnuContextDelete);
+				}
 			}
 		}
 
@@ -1985,6 +2002,13 @@ namespace Raltato
 		/// </summary>
 		private void DoAddProject(object sender, System.EventArgs e)
 		{
+			// This repeats the test OnProjectMenuPopup uses, so only a user who may modify projects
+			// adds one, however this handler is reached.
+			if(!clsRaltato.User.ModifyProjects)
+			{
+				return;
+			}
+
 			// Limit the number of projects
 			if (clsRaltato.Limited && clsRaltato.Projects.Count >= 3)
 			{

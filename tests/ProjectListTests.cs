@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using Raltato;
 using Xunit;
@@ -207,6 +208,64 @@ namespace Raltato.Tests
             {
                 Application.Idle -= answer;
             }
+        }
+
+        [Fact]
+        public void TheShortcutsOfClientListAndAddProjectOpenNothingForAUserWithoutTheRights()
+        {
+            TestDatabase.Open();
+            clsRaltato.User.Administrator = false;
+            clsRaltato.User.ModifyClientInfo = false;
+            clsRaltato.User.ModifyProjects = false;
+            fclsProjectList main = new fclsProjectList();
+            int opened = 0;
+            EventHandler close = delegate
+            {
+                foreach (Form f in new ArrayList(Application.OpenForms))
+                {
+                    if (f.Modal)
+                    {
+                        opened++;
+                        f.DialogResult = DialogResult.Cancel;
+                    }
+                }
+            };
+            Application.Idle += close;
+            try
+            {
+                // Ctrl+L and Ctrl+A, pressed before the File or Project menu was ever opened.
+                Message m = new Message();
+                Call(main, "ProcessCmdKey", m, Keys.Control | Keys.L);
+                Call(main, "ProcessCmdKey", m, Keys.Control | Keys.A);
+                Assert.Equal(0, opened);
+                Assert.Empty(clsRaltato.GetProjects());
+            }
+            finally
+            {
+                Application.Idle -= close;
+            }
+        }
+
+        [Fact]
+        public void DeleteIsOfferedForSeveralRowsOnlyWhenTheUserMayModifyEachOfThem()
+        {
+            TestDatabase.Open();
+            TestDatabase.AddProject("Alpha");
+            TestDatabase.AddProject("Beta");
+            clsRaltato.User.ModifyProjects = false;
+            fclsProjectList main = new fclsProjectList();
+            main.PopulateProjectList(clsRaltato.GetProjects());
+            // Under Mono a list keeps a selection only once it has a handle.
+            Assert.NotEqual(IntPtr.Zero, main.lvwProjects.Handle);
+            foreach (ListViewItem lvi in main.lvwProjects.Items) lvi.Selected = true;
+            Assert.Equal(2, main.lvwProjects.SelectedItems.Count);
+
+            Call(main, "OnContextPopup", main, EventArgs.Empty);
+            Assert.DoesNotContain(Get<MenuItem>(main, "mnuContextDelete"), Get<ContextMenu>(main, "cxtProject").MenuItems.Cast<MenuItem>());
+            // The Project menu shows Delete to a user who may modify tasks, but greyed for projects.
+            Call(main, "OnProjectMenuPopup", main, EventArgs.Empty);
+            Assert.True(Get<MenuItem>(main, "mnuProjectsDelete").Visible);
+            Assert.False(Get<MenuItem>(main, "mnuProjectsDelete").Enabled);
         }
     }
 }
