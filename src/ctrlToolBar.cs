@@ -17,17 +17,15 @@ namespace Raltato
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            // Disposing e.Graphics here releases the Graphics the paint event owns.
-            using (Graphics g = e.Graphics)
-            {
-                int iBtnSpacingX = this.Width;
-                int iBtnSpacingY = this.Height;
+            // The Graphics belongs to the paint event, which disposes of it.
+            Graphics g = e.Graphics;
+            int iBtnSpacingX = this.Width;
+            int iBtnSpacingY = this.Height;
 
-                g.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
-                // A dark line on row 0 and a light line on row 1 draw an etched top edge.
-                g.DrawLine(SystemPens.ControlDark, 0, 0, iBtnSpacingX, 0);
-                g.DrawLine(SystemPens.ControlLightLight, 0, 1, iBtnSpacingX, 1);
-            } //end dispose object
+            g.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
+            // A dark line on row 0 and a light line on row 1 draw an etched top edge.
+            g.DrawLine(SystemPens.ControlDark, 0, 0, iBtnSpacingX, 0);
+            g.DrawLine(SystemPens.ControlLightLight, 0, 1, iBtnSpacingX, 1);
         } //end OnPaint
     } //end class ctrlToolBar
 

@@ -1430,7 +1430,7 @@ namespace Raltato
 						foreach (clsTask task in proj.Tasks)
 						{
 							taskItem = new System.Windows.Forms.MenuItem();
-							taskItem.Text = task.Name;
+							taskItem.Text = task.Name.Replace("&","&&");
 							taskItem.Tag = task;
 							taskItem.Click += new System.EventHandler(this.DoSystemTrayMenuClick);
 							if (clsRaltato.ActiveTask != null && task == clsRaltato.ActiveTask)
