@@ -520,6 +520,7 @@ namespace Raltato
         {
             if (!this.Enabled) { return; }
 
+            bool boolPressedInGrid = m_rectCalendarGrid.Contains(m_ptMouseClick);
             // Clearing the press point stops later moves from counting as drags.
             m_ptMouseClick = new Point(0, 0);
 
@@ -540,9 +541,9 @@ namespace Raltato
                 m_dtVisible = m_dtVisible.AddMonths(1);
             } //end if
 
-            // Raised only when the release is over the grid. Paging and Ctrl toggles outside it do
-            // not raise it.
-            if (m_rectCalendarGrid.Contains(e.X, e.Y) && SelectedDatesChanged != null)
+            // Raised when the press was on the grid, where clicks and drags change the selection,
+            // wherever the button is released. Paging does not raise it.
+            if (boolPressedInGrid && SelectedDatesChanged != null)
             {
                 SelectedDatesChanged(this, EventArgs.Empty);
             } //end if

@@ -38,9 +38,38 @@ namespace Raltato.Tests
             return null;
         }
 
-        static void Mouse(ctrlHistoryGrid grid, string handler, int x, int y)
+        static void Mouse(Control c, string handler, int x, int y)
         {
-            Call(grid, handler, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Call(c, handler, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        /// <summary>
+        /// A calendar of the time totals' size, painted once so its day cells are placed.
+        /// </summary>
+        static ctrlCalendar Calendar()
+        {
+            ctrlCalendar cal = new ctrlCalendar();
+            cal.Size = new Size(164, 191);
+            cal.MultipleSelect = true;
+            Paint(cal);
+            return cal;
+        }
+
+        static Bitmap Paint(ctrlCalendar cal)
+        {
+            Bitmap page = new Bitmap(cal.Width, cal.Height);
+            using (Graphics g = Graphics.FromImage(page)) Call(cal, "OnPaint", new PaintEventArgs(g, cal.ClientRectangle));
+            return page;
+        }
+
+        /// <summary>
+        /// A point just inside the top left corner of the day's cell in the current month.
+        /// </summary>
+        static Point DayCell(ctrlCalendar cal, int day)
+        {
+            Rectangle grid = Get<Rectangle>(cal, "m_rectCalendarGrid");
+            int cell = day - 1 + (int)new DateTime(Today.Year, Today.Month, 1).DayOfWeek;
+            return new Point(grid.X + cell % 7 * grid.Width / 7 + 2, grid.Y + cell / 7 * grid.Height / 6 + 2);
         }
 
         [Fact]
@@ -62,6 +91,20 @@ namespace Raltato.Tests
             Assert.Equal("04:30:00", lvw.Items[0].SubItems[1].Text);
             Assert.Equal("    Design", lvw.Items[1].Text);
             Assert.Equal("03:30:00", lvw.Items[1].SubItems[1].Text);
+        }
+
+        [Fact]
+        public void CalendarDragReleasedOutsideTheGridTellsItsListeners()
+        {
+            ctrlCalendar cal = Calendar();
+            int raised = 0;
+            cal.SelectedDatesChanged += delegate { raised++; };
+            Point p = DayCell(cal, 12), q = DayCell(cal, 13);
+            Mouse(cal, "OnMouseDown", p.X, p.Y);
+            Mouse(cal, "OnMouseMove", q.X, q.Y);
+            Mouse(cal, "OnMouseUp", q.X, cal.Height + 10);
+            Assert.Equal(2, cal.SelectedDates.Count);
+            Assert.Equal(1, raised);
         }
 
         [Fact]
