@@ -70,6 +70,11 @@ namespace Raltato
         private Timer tmrJumpNext = new Timer();
 
         private Point m_ptMouseClick;
+        /// <summary>
+        /// Set once the pointer leaves the day a grid press started on; until then moves change
+        /// nothing.
+        /// </summary>
+        private bool m_boolDragging = false;
 
         private Rectangle m_rectPrevButton = new Rectangle();
         private Rectangle m_rectNextButton = new Rectangle();
@@ -380,6 +385,7 @@ namespace Raltato
             if (!this.Enabled) { return; }
             
             m_ptMouseClick = new Point(e.X, e.Y);
+            m_boolDragging = false;
 
             if (m_rectPrevButton.Contains(m_ptMouseClick))
             {
@@ -477,9 +483,11 @@ namespace Raltato
                 } //end if
             } //end if
 
-            // Dragging counts only when the press started inside the grid.
-            if (m_rectCalendarGrid.Contains(m_ptMouseClick))
+            // Dragging counts only when the press started inside the grid and the pointer has left
+            // the day pressed, so a Ctrl or Shift click that jitters keeps its selection.
+            if (m_rectCalendarGrid.Contains(m_ptMouseClick) && (m_boolDragging || GetDateClicked(e.X, e.Y) != GetDateClicked(m_ptMouseClick.X, m_ptMouseClick.Y)))
             {
+                m_boolDragging = true;
                 int date = GetDateClicked(e.X, e.Y);
 
                 if (date > 0)

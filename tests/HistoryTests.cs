@@ -94,6 +94,19 @@ namespace Raltato.Tests
         }
 
         [Fact]
+        public void CalendarClickThatMovesWithinItsDayKeepsTheSelection()
+        {
+            ctrlCalendar cal = Calendar();
+            Point p = DayCell(cal, 12);
+            Mouse(cal, "OnMouseDown", p.X, p.Y);
+            // What a Ctrl click on the 12th leaves after the 10th; a test cannot hold Ctrl down.
+            cal.SelectedDates.Add(new DateTime(Today.Year, Today.Month, 10));
+            Mouse(cal, "OnMouseMove", p.X + 1, p.Y + 1);
+            Mouse(cal, "OnMouseUp", p.X + 1, p.Y + 1);
+            Assert.Equal(2, cal.SelectedDates.Count);
+        }
+
+        [Fact]
         public void CalendarDragReleasedOutsideTheGridTellsItsListeners()
         {
             ctrlCalendar cal = Calendar();
