@@ -33,10 +33,10 @@ namespace Raltato
             } //end get
             set
             {
-                // Setting Date replaces the whole selection with one day and does not raise
-                // SelectedDatesChanged.
+                // Setting Date replaces the whole selection with one day, its time dropped, and
+                // does not raise SelectedDatesChanged.
                 SelectedDates.Clear();
-                SelectedDates.Add(value);
+                SelectedDates.Add(value.Date);
                 Invalidate();
             } //end set
         }

@@ -94,6 +94,15 @@ namespace Raltato.Tests
         }
 
         [Fact]
+        public void CalendarHighlightsADateSetWithATimeOfDay()
+        {
+            ctrlCalendar cal = Calendar();
+            cal.Date = Today.AddHours(14);
+            Point p = DayCell(cal, Today.Day);
+            Assert.Equal(SystemColors.Highlight.ToArgb(), Paint(cal).GetPixel(p.X, p.Y).ToArgb());
+        }
+
+        [Fact]
         public void CalendarClickThatMovesWithinItsDayKeepsTheSelection()
         {
             ctrlCalendar cal = Calendar();
