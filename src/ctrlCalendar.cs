@@ -405,11 +405,11 @@ namespace Raltato
 
                 if (date > 0)
                 {
-                    // Only an exact Ctrl or Shift counts. With both held, the default branch
-                    // resets the selection to one day.
+                    // Only an exact Ctrl or Shift counts, and only with MultipleSelect. With both
+                    // held, the default branch resets the selection to one day.
                     Keys keyModifier = Control.ModifierKeys;
 
-                    switch (keyModifier)
+                    switch (this.MultipleSelect ? keyModifier : Keys.None)
                     {
                         case Keys.Control:
                             this.SelectDate(new DateTime(m_dtVisible.Year, m_dtVisible.Month, date));
