@@ -383,6 +383,7 @@ namespace Raltato
         {
             // A disabled control ignores all mouse input, including the focus grab.
             if (!this.Enabled) { return; }
+            base.OnMouseDown(e);
             
             m_ptMouseClick = new Point(e.X, e.Y);
             m_boolDragging = false;
@@ -435,6 +436,7 @@ namespace Raltato
         protected override void OnMouseMove(MouseEventArgs e)
         {
             if (!this.Enabled) { return; }
+            base.OnMouseMove(e);
 
             // Any movement stops auto-paging. It restarts below only while the pointer stays
             // outside the month's days.
@@ -527,6 +529,7 @@ namespace Raltato
         protected override void OnMouseUp(MouseEventArgs e)
         {
             if (!this.Enabled) { return; }
+            base.OnMouseUp(e);
 
             bool boolPressedInGrid = m_rectCalendarGrid.Contains(m_ptMouseClick);
             // Clearing the press point stops later moves from counting as drags.

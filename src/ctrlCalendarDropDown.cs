@@ -142,6 +142,8 @@ namespace Raltato
         }
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            // Call base class
+            base.OnMouseUp(e);
             // Set state flag and redraw
             m_state = ComboBoxState.Normal;
             this.Invalidate();
