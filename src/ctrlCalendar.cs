@@ -126,6 +126,19 @@ namespace Raltato
             tmrJumpNext.Tick += DoJumpMonth;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                m_fntSystemText.Dispose();
+                m_fmtSystemText.Dispose();
+                m_fmtDateText.Dispose();
+                tmrJumpPrevious.Dispose();
+                tmrJumpNext.Dispose();
+            } //end if
+            base.Dispose(disposing);
+        }
+
         /// <summary>
         /// Integer division: 164 / Width is 0 when Width is over 164, and throws when Width is 0.
         /// </summary>
