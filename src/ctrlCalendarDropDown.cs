@@ -83,6 +83,7 @@ namespace Raltato
                 format.Alignment = StringAlignment.Near;
                 format.LineAlignment = StringAlignment.Center;
                 e.Graphics.DrawString(m_calPopup.Calendar.ToString(), SystemFonts.DefaultFont, SystemBrushes.WindowText, new RectangleF(border.X + 2, border.Y + 2, border.Width - 4, border.Height - 4), format);
+                format.Dispose();
                 switch (m_state)
                 {
                     case ComboBoxState.Pressed:
