@@ -8,8 +8,6 @@ namespace Raltato
         public  static extern bool LockWorkStation();
         [System.Runtime.InteropServices.DllImport("User32.dll", SetLastError = true)]
         private static extern bool GetLastInputInfo(ref LASTINPUTINFO plii);
-        [System.Runtime.InteropServices.DllImport("Kernel32.dll")]
-        private static extern uint GetLastError();
 
         public static uint GetIdleTime()
         {
