@@ -399,10 +399,10 @@ namespace Raltato
                 while(OperatorStack.Count > 0) 
                 {
                     string value = (string)OperatorStack.Pop();
-                    Token token2 = new Token();
-                    token2.Type = Token.TokenTypes.Operator;
-                    token2.Value = value;
-                    Tokens.Add(token2);
+                    Token operatorToken = new Token();
+                    operatorToken.Type = Token.TokenTypes.Operator;
+                    operatorToken.Value = value;
+                    Tokens.Add(operatorToken);
                 }
 
                 // return the postfix notation

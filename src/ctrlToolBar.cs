@@ -19,13 +19,13 @@ namespace Raltato
         {
             // The Graphics belongs to the paint event, which disposes of it.
             Graphics g = e.Graphics;
-            int iBtnSpacingX = this.Width;
-            int iBtnSpacingY = this.Height;
+            int w = this.Width;
+            int h = this.Height;
 
-            g.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
+            g.FillRectangle(SystemBrushes.Control, 0, 0, w + 2, h + 2);
             // A dark line on row 0 and a light line on row 1 draw an etched top edge.
-            g.DrawLine(SystemPens.ControlDark, 0, 0, iBtnSpacingX, 0);
-            g.DrawLine(SystemPens.ControlLightLight, 0, 1, iBtnSpacingX, 1);
+            g.DrawLine(SystemPens.ControlDark, 0, 0, w, 0);
+            g.DrawLine(SystemPens.ControlLightLight, 0, 1, w, 1);
         } //end OnPaint
     } //end class ctrlToolBar
 
@@ -45,14 +45,14 @@ namespace Raltato
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            int iBtnSpacingX = this.Width;
-            int iBtnSpacingY = this.Height;
+            int w = this.Width;
+            int h = this.Height;
 
-            e.Graphics.FillRectangle(SystemBrushes.Control, 0, 0, iBtnSpacingX + 2, iBtnSpacingY + 2);
+            e.Graphics.FillRectangle(SystemBrushes.Control, 0, 0, w + 2, h + 2);
             // Dark and light lines at x 2 and 3 form the groove, inset 3 pixels at the top and 5
             // at the bottom.
-            e.Graphics.DrawLine(SystemPens.ControlDark, 2, 3, 2, iBtnSpacingY - 5);
-            e.Graphics.DrawLine(SystemPens.ControlLightLight, 3, 3, 3, iBtnSpacingY - 5);
+            e.Graphics.DrawLine(SystemPens.ControlDark, 2, 3, 2, h - 5);
+            e.Graphics.DrawLine(SystemPens.ControlLightLight, 3, 3, 3, h - 5);
         } //end OnPaint
     } //end class ctrlToolBarSeparator
 }

@@ -1973,7 +1973,7 @@ namespace Raltato
 			{
 				// Stays true only when no task row is selected, so that Hide is offered for
 				// several rows only when all of them are projects.
-				bool general = true;
+				bool allProjects = true;
 				// As for one row, Delete is offered only when the user may modify each selected
 				// project and each selected task.
 				bool modify = true;
@@ -1981,11 +1981,11 @@ namespace Raltato
 				{
 					if(this.lvwProjects.SelectedItems[i].Tag is clsTask)
 					{
-						general = false;
+						allProjects = false;
 					}
 					modify = modify && (this.lvwProjects.SelectedItems[i].Tag is clsTask ? clsRaltato.User.ModifyTasks : clsRaltato.User.ModifyProjects);
 				}
-				if(general)
+				if(allProjects)
 				{
 					this.cxtProject.MenuItems.Add(mnuContextInactive);
 				}

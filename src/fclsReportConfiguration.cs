@@ -615,7 +615,7 @@ namespace Raltato
 			// 
 			this.txtNotes.Location = new System.Drawing.Point(8, 27);
 			this.txtNotes.Multiline = true;
-			this.txtNotes.Name = "rtfNotes";
+			this.txtNotes.Name = "txtNotes";
 			this.txtNotes.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.txtNotes.Size = new System.Drawing.Size(320, 307);
 			this.txtNotes.TabIndex = 15;
