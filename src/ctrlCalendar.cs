@@ -355,11 +355,11 @@ namespace Raltato
             // Drawing starts on the 1st, shifted right by its weekday (Sunday is 0) so it falls in
             // the right column.
             DateTime dt = new DateTime(m_dtVisible.Year, m_dtVisible.Month, 1);
-            int x = (int)(left + (size.Width * dt.DayOfWeek.GetHashCode() + 6));
+            int x = left + (size.Width * (int)dt.DayOfWeek + 6);
             int y = top + size.Height + 5;
 
             // Hit area for clicks: 7 columns by 6 rows, enough for any month layout.
-            m_rectCalendarGrid = new Rectangle((int)(left + 6), y, size.Width * 7, size.Height * 6);
+            m_rectCalendarGrid = new Rectangle(left + 6, y, size.Width * 7, size.Height * 6);
 
             while (dt.Month == m_dtVisible.Month)
             {
@@ -379,7 +379,7 @@ namespace Raltato
                 // Wraps to the next row once x passes the right margin, after Saturday.
                 if (x > Width - 20)
                 {
-                    x = (int)left + 6;
+                    x = left + 6;
                     y += size.Height;
                 } //end if
                 
@@ -616,7 +616,7 @@ namespace Raltato
             int date = (int)(Math.Floor((double)x / (double)size.Width) + (Math.Floor((double)y / (double)size.Height) * 7) + 1);
 
             DateTime dt = new DateTime(m_dtVisible.Year, m_dtVisible.Month, 1);
-            date -= dt.DayOfWeek.GetHashCode();
+            date -= (int)dt.DayOfWeek;
 
             if (date < 1) { return JumpPrevious; }
             // Cells after the last day, including the sixth row, count as past the month.

@@ -23,10 +23,9 @@ namespace Raltato
             get { return m_calPopup.Calendar.Date; }
             set 
             {
-                DateTime value2 = value;
                 // Builds the date from year, month and day only, so a time part is dropped: 14:30
                 // on a day becomes midnight of that day.
-                m_calPopup.Calendar.Date = new DateTime(value2.Year, value2.Month, value2.Day,0,0,0);
+                m_calPopup.Calendar.Date = new DateTime(value.Year, value.Month, value.Day,0,0,0);
                 // Raised here as well as from the calendar's selection event, so one assignment
                 // may notify listeners more than once.
                 if (DateChangedHandler != null)
