@@ -301,7 +301,7 @@ namespace Raltato {
             {
                 Rectangle r = (Rectangle)Rectangles[0];
                 // A 5-pixel strip along the top of the first rectangle.
-                return new Rectangle(r.Left, ((Rectangle)Rectangles[0]).Top, ((Rectangle)Rectangles[0]).Width, 5);
+                return new Rectangle(r.Left, r.Top, r.Width, 5);
             }
             else
             {
@@ -317,7 +317,7 @@ namespace Raltato {
                 Rectangle r = (Rectangle)Rectangles[i];
                 // A 5-pixel strip inside the bottom edge of the last rectangle. For example,
                 // Bottom 100 gives a strip from Top 95 to 100.
-                return new Rectangle(r.Left, ((Rectangle)Rectangles[i]).Bottom - 5, ((Rectangle)Rectangles[i]).Width, 5);
+                return new Rectangle(r.Left, r.Bottom - 5, r.Width, 5);
             }
             else
             {
