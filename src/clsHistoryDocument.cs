@@ -20,8 +20,6 @@ namespace Raltato
         void DrawBlock(Graphics g, float xScale, float yScale, int x, int y, clsBlock block)
         {
             Brush b = new SolidBrush(block.ReportColor);
-            Brush wp = new SolidBrush(Color.FromArgb(50, Color.White));
-            Brush bp = new SolidBrush(Color.FromArgb(50, Color.Black));
 
             foreach (Rectangle r in block.Bounds.Rectangles)
             {
@@ -58,8 +56,6 @@ namespace Raltato
                                 
             f.Dispose();
             b.Dispose();
-            wp.Dispose();
-            bp.Dispose();
         }
 
         protected override void OnBeginPrint(System.Drawing.Printing.PrintEventArgs e)
@@ -69,27 +65,25 @@ namespace Raltato
         protected override void OnPrintPage(System.Drawing.Printing.PrintPageEventArgs e)
         {
             Graphics g = e.Graphics;
+            // Mono's printer places text in points whatever the page unit, so the page is
+            // drawn in points, scaled from its hundredths of an inch.
+            g.PageUnit = GraphicsUnit.Point;
+            g.ScaleTransform(0.72f, 0.72f);
+            g.FillRectangle(Brushes.White, e.PageBounds);
+            float xScale, yScale;
+
+            // The X and Y scales are separate, so the shape is stretched to fill the margins.
+            // For example, a 650-wide margin over a 1300-wide grid gives 0.5.
+            xScale = (float)e.MarginBounds.Width / HistoryGrid.Width;
+            yScale = (float)e.MarginBounds.Height / HistoryGrid.Height;
+
+            foreach (clsBlock block in HistoryGrid.Blocks)
             {
-                // Mono's printer places text in points whatever the page unit, so the page is
-                // drawn in points, scaled from its hundredths of an inch.
-                g.PageUnit = GraphicsUnit.Point;
-                g.ScaleTransform(0.72f, 0.72f);
-                g.FillRectangle(Brushes.White, e.PageBounds);
-                float xScale, yScale;
-
-                // The X and Y scales are separate, so the shape is stretched to fill the margins.
-                // For example, a 650-wide margin over a 1300-wide grid gives 0.5.
-                xScale = (float)e.MarginBounds.Width / HistoryGrid.Width;
-                yScale = (float)e.MarginBounds.Height / HistoryGrid.Height;
-
-                foreach (clsBlock block in HistoryGrid.Blocks)
-                {
-                    DrawBlock(g, xScale, yScale, e.MarginBounds.X, e.MarginBounds.Y, block);
-                }
-
-                // The whole grid is scaled onto one page, so no further pages are ever requested.
-                e.HasMorePages = false;
+                DrawBlock(g, xScale, yScale, e.MarginBounds.X, e.MarginBounds.Y, block);
             }
+
+            // The whole grid is scaled onto one page, so no further pages are ever requested.
+            e.HasMorePages = false;
         }
     }
 }
