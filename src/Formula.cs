@@ -200,7 +200,7 @@ namespace Raltato
                         {
                             token = new Token();
                             token.Type = Token.TokenTypes.Operator;
-                            token.Value = value.ToString();
+                            token.Value = value;
                             Tokens.Add(token);
                             value = (string)OperatorStack.Pop();
                         }

@@ -249,8 +249,7 @@ namespace Raltato
 					}
 					else if(dr["user_group"].ToString()!="") 
 					{
-						clsUserGroup ug = null;
-						ug = new clsUserGroup(dr["user_group"].ToString(),true);
+						clsUserGroup ug = new clsUserGroup(dr["user_group"].ToString(),true);
 						this.UserGroups.Add(ug);
 					}
 					else if(dr["user_id"]!=null && int.Parse(dr["user_id"].ToString())>0)

@@ -1924,7 +1924,6 @@ namespace Raltato
 			{
 				if(clsRaltato.User.ModifyProjects)
 				{
-					this.cxtProject.MenuItems.Clear();
 					this.cxtProject.MenuItems.Add(mnuContextAdd);
 				}
 				return;

@@ -643,8 +643,7 @@ namespace Raltato
 
         private void DoFindSQLServers( object sender, System.ComponentModel.DoWorkEventArgs e )
         {
-            System.Data.Sql.SqlDataSourceEnumerator Servers = System.Data.Sql.SqlDataSourceEnumerator.Instance;
-            dtServers = Servers.GetDataSources();
+            dtServers = System.Data.Sql.SqlDataSourceEnumerator.Instance.GetDataSources();
         }
 
         private void OnFindSQLServersComplete( object sender, System.ComponentModel.RunWorkerCompletedEventArgs e )
