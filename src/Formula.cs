@@ -709,7 +709,7 @@ namespace Raltato
                             case "&":
                             case "AND":
                                 Result.Type = Token.TokenTypes.Number;
-                                // Truth is the text "0". An empty result, such as a failed
+                                // Only the text "0" is false. An empty result, such as a failed
                                 // subtraction, counts as true here.
                                 if(leftValue.Value!="0" && rightValue.Value!="0")
                                 {
